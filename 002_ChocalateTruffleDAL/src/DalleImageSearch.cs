@@ -21,7 +21,7 @@ public class DalleImageSearch
     public DalleImageSearch()
     {
         var dbRepo = new Repository();
-        apiKey = dbRepo.GetSettingValue(APIKeysEnum.OPENAI_API_KEY.ToString());
+        apiKey = dbRepo.GetSettingValue(APIKeysEnum.OpenAIAPIKey.ToString());
     }
     /// <summary>
     /// Create a image with DALL-E

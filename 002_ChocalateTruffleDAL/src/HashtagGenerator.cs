@@ -17,7 +17,7 @@ public class HashtagGenerator
     public static async Task<List<string>> GenerateHashtagsAndKeywordsAsync(string articleText, int numHashtags)
     {
         var dbRepo = new Repository();
-        OpenAiApiKey = dbRepo.GetSettingValue(APIKeysEnum.OPENAI_API_KEY.ToString());
+        OpenAiApiKey = dbRepo.GetSettingValue(APIKeysEnum.OpenAIAPIKey.ToString());
         string apiUrl = "https://api.openai.com/v1/engines/davinci-codex/completions";
 
 

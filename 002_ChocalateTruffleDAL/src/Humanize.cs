@@ -20,7 +20,7 @@ public class Humanize
     public Humanize()
     {
         var dbRepo = new Repository();
-        apiKey = dbRepo.GetSettingValue(APIKeysEnum.UNDETECTABL_API_KEY.ToString());
+        apiKey = dbRepo.GetSettingValue(APIKeysEnum.UndetectablAPIKey.ToString());
 
         httpClient = new HttpClient();
         httpClient.DefaultRequestHeaders.Add("api-key", apiKey);

@@ -21,8 +21,8 @@ class ImageSearch
     public ImageSearch()
     {
         var dbRepo = new Repository();
-        ApiKey = dbRepo.GetSettingValue(APIKeysEnum.GOOGLE_SEARCH_API.ToString());
-        SearchEngineId = dbRepo.GetSettingValue(APIKeysEnum.GOOGLE_PROG_SEARCH_ENGINE_ID.ToString());
+        ApiKey = dbRepo.GetSettingValue(APIKeysEnum.GoogleSearchAPIKey.ToString());
+        SearchEngineId = dbRepo.GetSettingValue(APIKeysEnum.GoogleProgrSearchEngineID.ToString());
     }
     public async Task<string> SearchImageLink(string articleTitle)
     {

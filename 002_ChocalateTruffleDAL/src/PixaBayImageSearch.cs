@@ -19,7 +19,7 @@ public class PixabayImageSearch
     public PixabayImageSearch()
     {
         var dbRepo = new Repository();
-        APIKey = dbRepo.GetSettingValue(APIKeysEnum.PIXABAY_API_KEY.ToString());
+        APIKey = dbRepo.GetSettingValue(APIKeysEnum.PixbayAPIKey.ToString());
     }
     public async Task<string> SearchImageLink(string title)
     {

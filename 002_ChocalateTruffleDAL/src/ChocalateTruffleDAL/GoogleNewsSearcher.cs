@@ -20,8 +20,8 @@ namespace ChocalateTruffleDAL
         {
             // The settings are read once here and replace the placeholder field values.
             Repository repository = new Repository();
-            this.ApiKey = repository.GetSettingValue(APIKeysEnum.GOOGLE_SEARCH_API.ToString());
-            this.ProgrammableSearchEngine = repository.GetSettingValue(APIKeysEnum.GOOGLE_PROG_SEARCH_ENGINE_ID.ToString());
+            this.ApiKey = repository.GetSettingValue(APIKeysEnum.GoogleSearchAPIKey.ToString());
+            this.ProgrammableSearchEngine = repository.GetSettingValue(APIKeysEnum.GoogleProgrSearchEngineID.ToString());
         }
         public class SearchResult
         {

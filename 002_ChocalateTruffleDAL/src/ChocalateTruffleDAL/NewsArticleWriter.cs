@@ -22,7 +22,7 @@ namespace ChocalateTruffleDAL
 
         public NewsArticleWriter()
         {
-            apiKey = new Repository().GetSettingValue(APIKeysEnum.OPENAI_API_KEY.ToString());
+            apiKey = new Repository().GetSettingValue(APIKeysEnum.OpenAIAPIKey.ToString());
         }
 
         public async Task<string> GenerateText(string prompt, string model = "GPT_3.5Turbo",float temp=0.5f)

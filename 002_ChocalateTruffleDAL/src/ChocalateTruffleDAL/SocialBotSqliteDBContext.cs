@@ -25,10 +25,10 @@ namespace ChocalateTruffleDAL
         static bool initDone = false;
 
         /// <summary>
-        /// Builds the same path as DBContextFactory, but also creates the SocialBot and
+        /// Builds the path that DBContextFactory opens, and first creates the SocialBot and
         /// EmbeddedData folders when they are missing.
         /// </summary>
-        static DbContextOptions GetOptions()
+        internal static DbContextOptions GetOptions()
         {
             string sBasePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SocialBot");
             string embeddedDataPath = Path.Combine(sBasePath, "EmbeddedData");

@@ -12,7 +12,6 @@ using System.Net.Http.Headers;
 using System.Text.Json;
 using System.Web;
 using HtmlAgilityPack;
-using Tweetinvi.Core.Public.Models;
 using ChocalateTruffleDAL;
 
 namespace ChocolateTruffleDAL
