@@ -1,4 +1,4 @@
-using ChocolateTruffleDAL;
+using ChocalateTruffleDAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

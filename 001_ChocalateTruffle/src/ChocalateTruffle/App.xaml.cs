@@ -1,4 +1,4 @@
-using ChocolateTruffleDAL;
+using ChocalateTruffleDAL;
 using System;
 using System.Data;
 using System.Diagnostics;
@@ -76,6 +76,9 @@ namespace ChocalateTruffle
                 Application.Current.Shutdown(); // Exit the app
                 return;
             }
+
+            // Before MainWindow, and so before any database work.
+            ChocolateTruffle.EntityFrameworkProfilerBootstrapper.PreStart();
 
             base.OnStartup(e);
         }

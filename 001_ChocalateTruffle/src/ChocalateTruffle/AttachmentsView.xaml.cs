@@ -1,4 +1,4 @@
-using ChocolateTruffleDAL;
+using ChocalateTruffleDAL;
 using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Controls;
@@ -48,10 +48,10 @@ namespace ChocalateTruffle
         {
             // The type test excludes both null and rows that are not attachments, such as the
             // grid's new-item placeholder row.
-            if (AttachmentsGrid.SelectedItem != null && AttachmentsGrid.SelectedItem is ChocolateTruffleDAL.DAL.Attachment)
+            if (AttachmentsGrid.SelectedItem != null && AttachmentsGrid.SelectedItem is ChocalateTruffleDAL.DAL.Attachment)
             {
                 Repository repo = new Repository();
-                repo.DeleteAttachment((AttachmentsGrid.SelectedItem as ChocolateTruffleDAL.DAL.Attachment).ID);
+                repo.DeleteAttachment((AttachmentsGrid.SelectedItem as ChocalateTruffleDAL.DAL.Attachment).ID);
                 RefreshGrid();
             }
         }

@@ -1,8 +1,9 @@
 using ChocolateTruffle.ApplicationReleaseConsole;
 using ChocolateTruffle.AmazonProduct;
+using ChocalateTruffleDAL;
+using ChocalateTruffleDAL.DAL;
+using ChocalateTruffleDAL._3_PostingOnSocialMedia;
 using ChocolateTruffleDAL;
-using ChocolateTruffleDAL.DAL;
-using ChocolateTruffleDAL._3_PostingOnSocialMedia;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -694,7 +695,7 @@ namespace ChocalateTruffle
         {
             CampaignSocialChannelTargetCombobox.ItemsSource = null;
             CampaignSocialChannelTargetCombobox.DisplayMemberPath = "ChannelName";
-            CampaignSocialChannelTargetCombobox.ItemsSource = new ChocolateTruffleDAL.Repository().GetChannels();
+            CampaignSocialChannelTargetCombobox.ItemsSource = new ChocalateTruffleDAL.Repository().GetChannels();
         }
 
         /// <summary>
@@ -705,7 +706,7 @@ namespace ChocalateTruffle
         void RefreshCampaigns()
         {
            
-                ChocolateTruffleDAL.Repository repository = new ChocolateTruffleDAL.Repository();
+                ChocalateTruffleDAL.Repository repository = new ChocalateTruffleDAL.Repository();
                 AllCampaignsDataGrid.ItemsSource = null;
                 AllCampaignsDataGrid.ItemsSource = repository.GetCampaigns(12, CurrentCampaignPage);
                 CampaignPageCount = (int)Math.Ceiling((decimal)repository.GetCampaignCount() / 12);
@@ -998,7 +999,9 @@ namespace ChocalateTruffle
                 
                 var isNotTwitter = CurrentCampaign.SocialMediaTargetChannel.Platform.ToLower().Trim() != "twitter";
 
-                await generators.GeneratePosts(CurrentCampaign.ID, true);
+                await generators.GeneratePosts(CurrentCampaign.Title, CurrentCampaign.Description, CurrentCampaign.PromotionalLinks,
+                    CurrentCampaign.ID, CurrentCampaign.StaleDays, wordCount, rewrite, humanize, rewriteWordCount,
+                    !generatePostsForArticle, !isNotTwitter, forcePostCreation: true);
 
                 RefreshPosts();
             }
@@ -1054,7 +1057,7 @@ namespace ChocalateTruffle
             {
                 // Twitter gets the title and content joined by a space, and only the first of the
                 // comma-separated image links.
-                await ChocolateTruffleDAL.Posting.PostOnTwitter.PostTweet(channel, CurrentPost.Title + " " + CurrentPost.SocialPostContent, CurrentPost.SocialPostImageLink.Split(",").FirstOrDefault(), CurrentPost.Keywords.Split(","));
+                await ChocalateTruffleDAL.Posting.PostOnTwitter.PostTweet(channel, CurrentPost.Title + " " + CurrentPost.SocialPostContent, CurrentPost.SocialPostImageLink.Split(",").FirstOrDefault(), CurrentPost.Keywords.Split(","));
             }
 
             else if (channel != null && channel.Platform != null && channel.Platform.ToLower() == "wordpress")
@@ -1130,7 +1133,7 @@ namespace ChocalateTruffle
                 }
 
                 var postViewer = new PostViewer(
-                    ChocolateTruffleDAL.ReportGenerator.GenerateSocialMediaPost(
+                    ChocalateTruffleDAL.ReportGenerator.GenerateSocialMediaPost(
                         PostImageTextBox.Text,
                         CurrentPost.PostURL,
                         TitleTextBox.Text,

@@ -1,4 +1,4 @@
-using ChocolateTruffleDAL;
+using ChocalateTruffleDAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,7 +65,7 @@ Please note that the process of obtaining Twitter API keys and access tokens may
                 }
                 else
                 {
-                    ch = new ChocolateTruffleDAL.SocialChannel();
+                    ch = new ChocalateTruffleDAL.SocialChannel();
                     ch.ChannelName = ChannelNameBox.Text;
                 }
 

@@ -22,7 +22,7 @@ namespace ChocolateTruffle.AmazonProduct
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
-           
+            this.Close();
         }
     }
 }
