@@ -115,13 +115,14 @@ namespace Welviria.OpenClickBank
         }
 
         /// <summary>
-        /// Takes off wrapper objects of one key that the type has no property for, so
-        /// {"product":{…}} reads as a Product; a list type takes a lone object as a list of one.
+        /// Takes off wrapper objects of one key around an object or array that the type has no
+        /// property for, so {"product":{…}} reads as a Product; a list type takes a lone object as
+        /// a list of one.
         /// </summary>
         private static JToken Unwrap(JToken token, Type type)
         {
             bool isList = typeof(System.Collections.IEnumerable).IsAssignableFrom(type) && type != typeof(string);
-            while (token is JObject obj && obj.Count == 1 && token.First is JProperty property
+            while (token is JObject obj && obj.Count == 1 && token.First is JProperty property && property.Value is JContainer
                 && (isList || type.GetProperty(property.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) == null))
             {
                 token = property.Value;
