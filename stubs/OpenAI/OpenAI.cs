@@ -88,7 +88,7 @@ namespace OpenAI.Managers
                 N = request.N,
                 Size = request.Size == null ? null : (Ranul.Contracts.Enums.Image.ImageSize)request.Size,
                 ResponseFormat = request.ResponseFormat == null ? null : (Ranul.Contracts.Enums.Image.ImageResponseFormat)request.ResponseFormat,
-                User = request.User
+                User = request.User!
             }, cancellationToken);
             return new ImageCreateResponse
             {
