@@ -76,18 +76,21 @@ namespace Welviria.OpenClickBank
         [EnumMember(Value = "ticket.type.cancel.3")] Cancel3,
     }
 
+    /// <summary>Values guessed by the reference, not documented.</summary>
     public enum TicketAction
     {
         [EnumMember(Value = "close")] Close,
         [EnumMember(Value = "reopen")] Reopen,
     }
 
+    /// <summary>Values guessed by the reference, not documented.</summary>
     public enum SortDirection
     {
         [EnumMember(Value = "ASC")] ASC,
         [EnumMember(Value = "DESC")] DESC,
     }
 
+    /// <summary>Values guessed by the reference, not documented.</summary>
     public enum SubscriptionStatus
     {
         [EnumMember(Value = "ACTIVE")] ACTIVE,
@@ -96,6 +99,7 @@ namespace Welviria.OpenClickBank
         [EnumMember(Value = "PAUSED")] PAUSED,
     }
 
+    /// <summary>Values guessed by the reference, not documented.</summary>
     public enum SubscriptionDetailRowOrderBy
     {
         [EnumMember(Value = "RECEIPT")] RECEIPT,
@@ -106,6 +110,7 @@ namespace Welviria.OpenClickBank
         [EnumMember(Value = "CANCEL_DATE")] CANCEL_DATE,
     }
 
+    /// <summary>Values guessed by the reference, not documented.</summary>
     public enum Dimension
     {
         [EnumMember(Value = "CUSTOMER_COUNTRY")] CUSTOMER_COUNTRY,
@@ -115,6 +120,7 @@ namespace Welviria.OpenClickBank
         [EnumMember(Value = "TRACKING_ID")] TRACKING_ID,
     }
 
+    /// <summary>Values guessed by the reference, not documented.</summary>
     public enum DimensionColumn
     {
         [EnumMember(Value = "HOP_COUNT")] HOP_COUNT,
