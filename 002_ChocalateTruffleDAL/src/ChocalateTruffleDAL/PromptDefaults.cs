@@ -49,46 +49,18 @@ namespace ChocalateTruffleDAL
         public static string GetPrompt(PromptTypeEnum promptType, List<Tuple<string, string>> keyValues, string campaignId)
         {
             SocialChannel? channel = new Repository().GetCampaignChannel(campaignId);
-            string? stored = null;
-            string prompt;
-            switch (promptType)
-            {
-                case PromptTypeEnum.Title:
-                    stored = channel?.TitleCreationPrompt;
-                    prompt = TitlePrompt;
-                    break;
-                case PromptTypeEnum.Keyword:
-                    stored = channel?.KeywordGenerationPrompt;
-                    prompt = KeywordPrompt;
-                    break;
-                case PromptTypeEnum.DalleImage:
-                    stored = channel?.DalleImageCreationPrompt;
-                    prompt = DalleImagePrompt;
-                    break;
-                case PromptTypeEnum.NewsArticle:
-                    prompt = NewsArticlePrompt;
-                    break;
-                case PromptTypeEnum.Tweet:
-                    prompt = TweetPrompt;
-                    break;
-                case PromptTypeEnum.NewsTweet:
-                    prompt = NewsTweetPrompt;
-                    break;
-                default:
-                    prompt = ArticlePrompt;
-                    break;
-            }
-
             // The channel holds one prompt for the two article and the two tweet kinds.
-            if (promptType is PromptTypeEnum.Article or PromptTypeEnum.NewsArticle or PromptTypeEnum.Tweet or PromptTypeEnum.NewsTweet)
+            var (stored, defaultPrompt) = promptType switch
             {
-                stored = channel?.ArticleCreationPrompt;
-            }
-
-            if (!string.IsNullOrEmpty(stored))
-            {
-                prompt = stored;
-            }
+                PromptTypeEnum.Title => (channel?.TitleCreationPrompt, TitlePrompt),
+                PromptTypeEnum.Keyword => (channel?.KeywordGenerationPrompt, KeywordPrompt),
+                PromptTypeEnum.DalleImage => (channel?.DalleImageCreationPrompt, DalleImagePrompt),
+                PromptTypeEnum.NewsArticle => (channel?.ArticleCreationPrompt, NewsArticlePrompt),
+                PromptTypeEnum.Tweet => (channel?.ArticleCreationPrompt, TweetPrompt),
+                PromptTypeEnum.NewsTweet => (channel?.ArticleCreationPrompt, NewsTweetPrompt),
+                _ => (channel?.ArticleCreationPrompt, ArticlePrompt),
+            };
+            string prompt = string.IsNullOrEmpty(stored) ? defaultPrompt : stored;
 
             foreach (var keyValue in keyValues)
             {
