@@ -106,7 +106,7 @@ namespace Welviria.OpenClickBank
         {
             try
             {
-                return JToken.Parse(body);
+                return JsonConvert.DeserializeObject<JToken>(body, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
             }
             catch (JsonException ex)
             {
@@ -203,6 +203,7 @@ namespace Welviria.OpenClickBank
                 {
                     return null;
                 }
+                token = Unwrap(token, objectType);
                 return (token is JArray ? token : new JArray(token)).ToObject(objectType, serializer);
             }
 

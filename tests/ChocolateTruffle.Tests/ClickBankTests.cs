@@ -36,9 +36,17 @@ namespace ChocolateTruffle.Tests
             Assert.Equal("application/json", Last.Headers["Accept"]);
             Assert.Equal(("R1", 2), (details.Rows.Single().Receipt, details.Rows.Single().ReturnCount));
 
-            reply = (200, "{\"status\":\"GREEN\"}");
-            Assert.Equal("GREEN", (await service.Analytics.GetStatusAsync()).Status);
+            reply = (200, "{\"status\":\"GREEN\",\"lastUpdated\":\"2024-05-01T10:20:30-07:00\"}");
+            var status = await service.Analytics.GetStatusAsync();
+            Assert.Equal(("GREEN", "2024-05-01T10:20:30-07:00"), (status.Status, status.LastUpdated));
             AssertSent("GET", "/rest/1.3/analytics/status");
+
+            reply = (200, "{\"analyticsResult\":{\"totalCount\":\"2\",\"rows\":{\"row\":[{\"dimensionValue\":\"US\",\"data\":{\"attribute\":\"SALE_COUNT\",\"value\":\"4\"}},{\"dimensionValue\":\"DE\",\"data\":[]}]}}}");
+#pragma warning disable CS0612
+            var stats = await service.Analytics.GetStatisticsByRoleAndDimensionAsync(RoleAccount.VENDOR, Dimension.CUSTOMER_COUNTRY, "acct");
+#pragma warning restore CS0612
+            Assert.Equal(new[] { "US", "DE" }, stats.Data.Rows.Select(r => r.DimensionValue));
+            Assert.Equal((DimensionColumn.SALE_COUNT, "4"), (stats.Data.Rows[0].Data[0].Attribute.Value, stats.Data.Rows[0].Data[0].Value.ToString()));
         }
 
         [Fact]
@@ -63,11 +71,12 @@ namespace ChocolateTruffle.Tests
         [Fact]
         public async Task Orders_ListCountAndChange()
         {
-            reply = (200, "{\"orderData\":{\"receipt\":\"R9\",\"totalOrderAmount\":\"19.95\",\"lineItemData\":{\"itemNo\":\"1\"}}}");
+            reply = (200, "{\"orderData\":{\"receipt\":\"R9\",\"totalOrderAmount\":\"19.95\",\"transactionTime\":\"2024-03-01T08:00:00-05:00\",\"lineItemData\":{\"itemNo\":\"1\"}}}");
             var orders = await service.Orders.GetOrdersAsync(new DateOnly(2024, 3, 1), type: TransactionType.TEST_SALE, role: RoleAccount.AFFILIATE, amount: 19.5, page: 3);
             AssertSent("GET", "/rest/1.3/orders2/list?startDate=2024-03-01&type=TEST_SALE&role=AFFILIATE&amount=19.5", "3");
             Assert.False(orders.HasMore);
             Assert.Equal((19.95m, "1"), (orders.Data.OrderData[0].TotalOrderAmount, orders.Data.OrderData[0].LineItemData[0].ItemNo));
+            Assert.Equal(TimeSpan.FromHours(-5), orders.Data.OrderData[0].TransactionTime.Value.Offset);
 
             reply = (200, "{\"count\":\"7\"}");
             Assert.Equal(7, await service.Orders.GetOrderCountAsync(vendor: "me"));
