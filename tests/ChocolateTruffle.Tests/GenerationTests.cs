@@ -26,13 +26,13 @@ namespace ChocolateTruffle.Tests
             new Generation().GeneratePosts(c.Title, c.Description, c.PromotionalLinks, c.ID, c.StaleDays, 10, rewrite, humanize, 300, false, false, force);
 
         /// <summary>An OpenAI endpoint that answers chat prompts with reply-1, reply-2, … and images with one URL.</summary>
-        internal static FakeServer OpenAiFake(List<string> prompts)
+        internal static FakeServer OpenAiFake(List<string> prompts, string images = "{\"url\":\"http://images.test/1.png\"}")
         {
             var server = new FakeServer(request =>
             {
                 if (request.PathAndQuery.Contains("images"))
                 {
-                    return (200, "{\"created\":1,\"data\":[{\"url\":\"http://images.test/1.png\"}]}");
+                    return (200, "{\"created\":1,\"data\":[" + images + "]}");
                 }
                 string prompt = (string)JsonNode.Parse(request.Body)!["messages"]![0]!["content"]!;
                 string reply;
@@ -67,6 +67,11 @@ namespace ChocolateTruffle.Tests
             var posts = new Repository().GetPostsForCampaigns(campaign.ID);
             Assert.Equal(new[] { "best beans", "dark roast" }, posts.Select(p => p.SourceTitle).OrderBy(t => t));
             Assert.All(posts, p => Assert.Equal("example.com/buy", p.PostURL));
+
+            campaign.PromotionalLinks = "espresso";
+            new Repository().UpdateCampaign(campaign);
+            await Generate(campaign, force: true);
+            Assert.Equal(string.Empty, new Repository().GetPostsForCampaigns(campaign.ID).Single(p => p.SourceTitle == "espresso").PostURL);
         }
 
         [Fact]
@@ -90,31 +95,35 @@ namespace ChocolateTruffle.Tests
         }
 
         [Fact]
-        public async Task RecentGeneration_IsSkippedUnlessForced()
+        public async Task Generation_WaitsOnTheGenerateInterval_UnlessForced()
         {
             var campaign = Stored("Campaign Title");
-            campaign.LastPostCreatedOn = DateTime.Now;
-            campaign.AutoPostIntervalInMinutes = 60;
+            campaign.LastPostCreatedOn = DateTime.Now.AddMinutes(-90);
+            campaign.AutoGenerateIntervalInMinutes = 60;
+            campaign.AutoPostIntervalInMinutes = 1440;
             new Repository().UpdateCampaign(campaign);
 
             await Generate(campaign);
-            Assert.Empty(new Repository().GetPostsForCampaigns(campaign.ID));
-            await Generate(campaign, force: true);
             Assert.Single(new Repository().GetPostsForCampaigns(campaign.ID));
+            await Generate(campaign);
+            Assert.Single(new Repository().GetPostsForCampaigns(campaign.ID));
+            await Generate(campaign, force: true);
+            Assert.Equal(2, new Repository().GetPostsCountForACampaign(campaign.ID));
         }
 
         /// <summary>
         /// undetectable.ai, Pixabay and Google have fixed addresses that cannot be reached here:
-        /// their failure is logged and the post is still saved.
+        /// their failure is logged and the post is still saved, as it is when no image is found.
         /// </summary>
         [Theory]
         [InlineData("pixabay")]
         [InlineData("Feed")]
-        public async Task UnreachableServices_AreLoggedNotThrown(string pictureSource)
+        [InlineData("dalle")]
+        public async Task UnreachableServicesOrNoImage_AreLoggedNotThrown(string pictureSource)
         {
             var prompts = new List<string>();
             RepositoryTests.SaveAsApiKeysView(APIKeysEnum.OpenAIAPIKey, "sk-dialog");
-            using var openAi = OpenAiFake(prompts);
+            using var openAi = OpenAiFake(prompts, images: "");
             using var log = new LogCapture();
             var campaign = Stored("Campaign Title", pictureSource: pictureSource);
 

@@ -26,15 +26,15 @@ namespace ChocolateTruffle.Tests
             return campaign;
         }
 
-        private static Post Unsent(Campaign campaign, string title, int daysOld = 0)
+        private static Post Unsent(Campaign campaign, string title, int daysOld = 0, string keywords = "coffee,beans", string image = "")
         {
-            var post = new Post { SourceTitle = title, SocialPostContent = "Fresh beans", Keywords = "coffee,beans", Campaign = campaign, CreatedOn = DateTime.Now.AddDays(-daysOld) };
+            var post = new Post { SourceTitle = title, SocialPostContent = "Fresh beans", Keywords = keywords, SocialPostImageLink = image, Campaign = campaign, CreatedOn = DateTime.Now.AddDays(-daysOld) };
             new Repository().CreatePost(post);
             return post;
         }
 
         private SocialChannel Command(string name, string platform = "Other") =>
-            Channel(name, platform, command: $"touch {outDir}/[Title].sent");
+            Channel(name, platform, command: $"touch \"{outDir}/[Title].sent\"");
 
         private static string WordPressKeys(string url) =>
             $"WORDPRESS_URL=<{url}>,\n WORDPRESS_CATEGORY=<News>,\n WORDPRESS_USERNAME=<editor>, \n WORDPRESS_PASSWORD=<secret>";
@@ -43,6 +43,10 @@ namespace ChocolateTruffle.Tests
             r.PathAndQuery == "/xmlrpc.php" ? (200, "<methodResponse><params><param><value><string>42</string></value></param></params></methodResponse>")
             : r.PathAndQuery.StartsWith("/wp-json/wp/v2/categories") ? (200, "[{\"id\":3,\"name\":\"news\"}]")
             : r.PathAndQuery.StartsWith("/wp-json/wp/v2/tags") && r.Method == "GET" ? (200, "[{\"id\":5,\"name\":\"coffee\"}]")
+            : r.PathAndQuery == "/beans.pbm" ? (200, "P1\n2 2\n0 1\n1 0\n")
+            : r.PathAndQuery == "/wp-json/wp/v2/media" && r.Headers["Content-Disposition"] == null ? (400, "{\"code\":\"rest_upload_no_content_disposition\"}")
+            : r.PathAndQuery == "/wp-json/wp/v2/media" ? (201, "{\"id\":9,\"guid\":{\"rendered\":\"http://blog.test/beans.jpg\"},\"link\":\"http://blog.test/beans\"}")
+            : r.Body.Contains("\"name\":\"\"") ? (400, "{\"code\":\"empty_term_name\"}")
             : (201, "{\"id\":7}"));
 
         [Fact]
@@ -84,16 +88,17 @@ namespace ChocolateTruffle.Tests
             var rest = AutoCampaign(Channel("Rest", "WordPress", WordPressKeys(wordpress.Url)), "Rest");
             var mail = AutoCampaign(Channel("Mail", "WordPressEmail",
                 $"WORDPRESS_CATEGORY=News,\nSEND_TO_EMAIL=blog@example.com,\nSMTP_HOST=127.0.0.1,\nSMTP_USERNAME=me@example.com,\nSMTP_PASSWORD=pw,\nSMTP_USESSL=false,\nSMTP_PORT={smtp.Configuration.Port}"), "Mail");
-            var posts = new[] { Unsent(other, "Hello"), Unsent(xmlRpc, "ViaXmlRpc"), Unsent(rest, "ViaRest"), Unsent(mail, "ViaMail") };
+            var posts = new[] { Unsent(other, "Say \"hello\""), Unsent(xmlRpc, "ViaXmlRpc & Co", image: wordpress.Url + "beans.pbm"), Unsent(rest, "ViaRest", keywords: "coffee,"), Unsent(mail, "ViaMail") };
 
             await new AutoSendPostsJob().Execute(null);
 
-            Assert.True(File.Exists(Path.Combine(outDir, "Hello.sent")));
+            Assert.True(File.Exists(Path.Combine(outDir, "Say \"hello\".sent")));
             var calls = wordpress.Requests.Select(r => r.Method + " " + r.PathAndQuery).ToList();
             Assert.Contains("POST /xmlrpc.php", calls);
             Assert.Contains("POST /wp-json/wp/v2/posts/42", calls);
             Assert.Contains(wordpress.Requests, r => r.PathAndQuery == "/wp-json/wp/v2/posts" && r.Body.Contains("\"ViaRest\"") && r.Body.Contains("\"categories\":[3]"));
-            Assert.Contains(wordpress.Requests, r => r.Body.Contains("metaWeblog.newPost") && r.Body.Contains("ViaXmlRpc"));
+            Assert.Contains(wordpress.Requests, r => r.Body.Contains("metaWeblog.newPost") && r.Body.Contains("<string>ViaXmlRpc &amp; Co</string>"));
+            Assert.Contains(wordpress.Requests, r => r.Method == "PATCH" && r.PathAndQuery == "/wp-json/wp/v2/posts/42" && r.Body == "{\"featured_media\":9}");
             Assert.Equal("ViaMail", Assert.Single(smtp.ReceivedEmail).Subject);
             var repo = new Repository();
             Assert.All(posts, p => Assert.Equal(0, repo.GetUnsentPostCountForCampaign(p.Campaign.ID)));

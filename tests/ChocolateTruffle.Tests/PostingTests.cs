@@ -83,7 +83,7 @@ namespace ChocolateTruffle.Tests
             var channel = Channel("social", "Facebook", "PAGE_GROUP_ID=1,FACEBOOK_PAGE_ACCESSTOKEN=t,TWITTER_API_KEY=k,TWITTER_API_SECRET=s,TWITTER_ACCESS_TOKEN=a,TWITTER_ACCESS_TOKEN_SECRET=b");
             using var log = new LogCapture();
 
-            Assert.False(await FacebookPost.PostArticleOnFacebook(channel, "T", "http://news.test/a", Array.Empty<string>(), new[] { "k" }, ArticleType.Link));
+            Assert.False(await FacebookPost.PostArticleOnFacebook(channel, "T", "http://news.test/a", Array.Empty<string>(), new[] { "k" }, ArticleType.HeadlineWithLink));
             Assert.False(await ChocalateTruffleDAL.Posting.PostOnTwitter.PostTweet(channel, "Hello", null, new[] { "coffee" }));
 
             Assert.Contains("Error: ", log.Text);

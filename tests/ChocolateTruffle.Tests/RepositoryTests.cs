@@ -23,13 +23,14 @@ namespace ChocolateTruffle.Tests
         {
             new Repository().CreateChannel(Channel("Feed"));
             var channel = new Repository().GetChannels()[0];
+            new Repository().CreateChannel(Channel("Blog"));
             for (int i = 0; i < 13; i++)
             {
                 new Repository().CreateCampaign(new Campaign { Title = "C" + i, SocialMediaTargetChannel = channel, CreateOn = DateTime.Now.AddMinutes(i) });
             }
 
             var repo = new Repository();
-            Assert.Single(repo.GetChannels());
+            Assert.Equal(2, repo.GetChannels().Count);
             Assert.Equal(13, repo.GetCampaignCount());
             var firstPage = repo.GetCampaigns(12, 1);
             Assert.Equal(12, firstPage.Count);
@@ -43,6 +44,22 @@ namespace ChocolateTruffle.Tests
             Assert.Equal(12, after.GetCampaignCount());
             Assert.Equal("Renamed", after.GetCampaign(firstPage[0].ID).Title);
             Assert.Equal("Feed", after.GetCampaignChannel(firstPage[0].ID).ChannelName);
+
+            // As MainWindow: one campaign object kept while its posts are saved, edited and deleted.
+            var campaign = firstPage[0];
+            new Repository().CreatePost(new Post { SourceTitle = "Kept", SocialPostContent = "first", Campaign = campaign });
+            new Repository().CreatePost(new Post { SourceTitle = "Gone", SocialPostContent = "x", Campaign = campaign });
+            var posts = new Repository().GetPostsForCampaigns(campaign.ID);
+            posts.Single(p => p.SourceTitle == "Kept").SocialPostContent = "edited";
+            new Repository().UpdatePost(posts.Single(p => p.SourceTitle == "Kept"));
+            new Repository().DeletePost(posts.Single(p => p.SourceTitle == "Gone"));
+            campaign.SocialMediaTargetChannel = new Repository().GetChannel("Blog");
+            new Repository().UpdateCampaign(campaign);
+
+            Assert.Equal("edited", Assert.Single(new Repository().GetPostsForCampaigns(campaign.ID)).SocialPostContent);
+            Assert.Equal("Blog", new Repository().GetCampaignChannel(campaign.ID).ChannelName);
+            new Repository().DeleteCampaign(campaign);
+            Assert.Equal((11, 0), (new Repository().GetCampaignCount(), new Repository().GetPostsCountForACampaign(campaign.ID)));
         }
 
         [Fact]

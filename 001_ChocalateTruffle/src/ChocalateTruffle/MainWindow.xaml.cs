@@ -1040,7 +1040,7 @@ namespace ChocalateTruffle
                     // A post with no text is sent to Facebook as a link to its PostURL instead.
                     if (string.IsNullOrEmpty(postContent))
                     {
-                        articleType = ArticleType.URL;
+                        articleType = ArticleType.HeadlineWithLink;
                         postContent = data.PostURL;
                     }
 

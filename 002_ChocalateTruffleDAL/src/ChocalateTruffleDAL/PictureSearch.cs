@@ -1,5 +1,5 @@
 /*
- * Turns a campaign into stored posts. GeneratePosts first enforces the campaign's posting
+ * Turns a campaign into stored posts. GeneratePosts first enforces the campaign's generation
  * interval, then gathers ideas from one of three sources chosen by the campaign's title-source
  * setting: news feed items, the campaign's own title, or each keyword in its promotional list. For
  * each idea it can ask the text generator for an article, a title and keywords, with each prompt
@@ -27,10 +27,10 @@ namespace ChocalateTruffleDAL
             // unless forcePostCreation is true. The interval is checked only once per call, so a
             // single call can still create many posts.
             if (camp != null && camp.LastPostCreatedOn != null 
-                && (DateTime)camp!.LastPostCreatedOn!.Value!.AddMinutes(camp!.AutoPostIntervalInMinutes) > DateTime.Now
+                && (DateTime)camp!.LastPostCreatedOn!.Value!.AddMinutes(camp!.AutoGenerateIntervalInMinutes) > DateTime.Now
                 && forcePostCreation==false)
             {
-                Logger.Log($"Cannot create new posts before {camp!.LastPostCreatedOn!.Value!.AddMinutes(camp!.AutoPostIntervalInMinutes)}");
+                Logger.Log($"Cannot create new posts before {camp!.LastPostCreatedOn!.Value!.AddMinutes(camp!.AutoGenerateIntervalInMinutes)}");
                 return;
             }
 
@@ -62,7 +62,7 @@ namespace ChocalateTruffleDAL
                 case "promotionalkeywords":
                     // Each non-URL entry of the campaign's promotional links becomes its own idea.
                     // The promo list of each idea holds only the URLs, and Link is the first URL,
-                    // or null when there is none.
+                    // or empty when there is none.
                     var result = SplitUrlsAndKeywords(camp.PromotionalLinks);
                     foreach (var keyword in result.Item2)
                     {
@@ -73,7 +73,7 @@ namespace ChocalateTruffleDAL
                             Description = "",
                             Title = keyword,
                             PromotionalLinksAndKeywords = ConvertListToCSV(result.Item1),
-                            Link = result.Item1.FirstOrDefault(),
+                            Link = result.Item1.FirstOrDefault() ?? string.Empty,
                             LinkDate = DateTime.Now
                         });
                     }
@@ -236,7 +236,7 @@ namespace ChocalateTruffleDAL
                     post.Campaign = camp;
                     post.SourceDate = generatableIdeas.LinkDate;
                     post.Keywords = generatedKeywords;
-                    post.SocialPostImageLink = imageURL;
+                    post.SocialPostImageLink = imageURL ?? string.Empty;
 
                     // Each post is saved and the campaign timestamp updated at once, so posts for
                     // ideas already processed stay stored if a later idea throws.

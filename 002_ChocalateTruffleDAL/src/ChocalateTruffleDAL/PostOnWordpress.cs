@@ -156,16 +156,16 @@ namespace ChocalateTruffleDAL
                     new XElement("methodName", "metaWeblog.newPost"),
                     new XElement("params",
                         new XElement("param", new XElement("value", new XElement("int", 0))),
-                        new XElement("param", new XElement("value", new XElement("string", XmlEscape(WordPressUsername)))),
-                        new XElement("param", new XElement("value", new XElement("string", XmlEscape(WordPressPassword)))),
+                        new XElement("param", new XElement("value", new XElement("string", WordPressUsername))),
+                        new XElement("param", new XElement("value", new XElement("string", WordPressPassword))),
                         new XElement("param", new XElement("value", new XElement("struct",
                             new XElement("member",
                                 new XElement("name", "title"),
-                                new XElement("value", new XElement("string", XmlEscape(post.Title)))
+                                new XElement("value", new XElement("string", post.Title))
                             ),
                             new XElement("member",
                                 new XElement("name", "description"),
-                                new XElement("value", new XElement("string", XmlEscape(post.Description)))
+                                new XElement("value", new XElement("string", post.Description))
                             ),
                             new XElement("member",
                                 new XElement("name", "categories"),
@@ -173,7 +173,7 @@ namespace ChocalateTruffleDAL
                                     new XElement("data",
                                         post.Categories.Select(category =>
                                             new XElement("value",
-                                                new XElement("string", XmlEscape(category))
+                                                new XElement("string", category)
                                             )
                                         )
                                     )
@@ -181,7 +181,7 @@ namespace ChocalateTruffleDAL
                             ),
                             new XElement("member",
                                 new XElement("name", "mt_keywords"),
-                                new XElement("value", new XElement("string", XmlEscape(post.MtKeywords)))
+                                new XElement("value", new XElement("string", post.MtKeywords))
                             )
                         ))),
                         new XElement("param", new XElement("value", new XElement("boolean", true)))
@@ -291,6 +291,7 @@ namespace ChocalateTruffleDAL
             {
                 var imageContent = new ByteArrayContent(imageBytes);
                 imageContent.Headers.ContentType = MediaTypeHeaderValue.Parse("image/jpeg");
+                imageContent.Headers.ContentDisposition = new ContentDispositionHeaderValue("attachment") { FileName = $"{DateTime.UtcNow.Ticks}.jpg" };
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic",
                     Convert.ToBase64String(Encoding.ASCII.GetBytes($"{WordPressUsername}:{WordPressPassword}")));
 
@@ -370,18 +371,6 @@ namespace ChocalateTruffleDAL
                 response.EnsureSuccessStatusCode();
             }
         }
-
-        /// <summary>
-        /// Escapes text by assigning it as an element's InnerText and reading back InnerXml, so "A
-        /// &amp; B &lt;c&gt;" comes back as "A &amp;amp; B &amp;lt;c&amp;gt;".
-        /// </summary>
-        private string XmlEscape(string unescaped)
-        {
-            XmlDocument doc = new XmlDocument();
-            XmlElement node = doc.CreateElement("root");
-            node.InnerText = unescaped;
-            return node.InnerXml;
-        }
     }
 
     /// <summary>
@@ -389,6 +378,7 @@ namespace ChocalateTruffleDAL
     /// </summary>
     public class WordPressMediaResponse
     {
+        [System.Text.Json.Serialization.JsonPropertyName("id")]
         public int Id { get; set; }
         public string Link { get; set; }
         public string Guid { get; set; }

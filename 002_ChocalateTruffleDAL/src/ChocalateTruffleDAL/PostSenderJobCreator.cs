@@ -178,7 +178,7 @@ namespace ChocalateTruffleDAL
                                         // image links rather than only the first.
                                         if (string.IsNullOrEmpty(contentToPost))
                                         {
-                                            articleType = ArticleType.Link;
+                                            articleType = ArticleType.HeadlineWithLink;
 
                                             contentToPost = unsentPost.PostURL;
                                         }

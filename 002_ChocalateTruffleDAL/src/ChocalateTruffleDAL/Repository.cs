@@ -173,7 +173,7 @@ namespace ChocalateTruffleDAL
 
         public void DeleteCampaign(Campaign campaign)
         {
-            dbContext.Campaigns.Remove(campaign);
+            dbContext.Entry(campaign).State = EntityState.Deleted;
             // true is acceptAllChangesOnSuccess, which is also what SaveChanges() uses.
             dbContext.SaveChanges(true);
         }
@@ -185,7 +185,7 @@ namespace ChocalateTruffleDAL
             {
                 dbContext.Attach(campaign.SocialMediaTargetChannel);
             }
-            dbContext.Campaigns.Update(campaign);
+            dbContext.Entry(campaign).State = EntityState.Modified;
             dbContext.SaveChanges();
         }
 

@@ -130,9 +130,10 @@ namespace ChocolateTruffleDAL
                     if (keywords != null && keywords.Length > 0)
                     {
                         var tagIds = new List<int>();
-                        foreach (var tag in keywords)
+                        foreach (var tag in keywords.Where(k => !string.IsNullOrWhiteSpace(k)))
                         {
-                            // The full tag list is fetched again for each keyword. Names are
+                            // Blank keywords are skipped, as WordPress refuses an empty tag
+                            // name. The full tag list is fetched again for each keyword. Names are
                             // compared after lowercasing and trimming, so "Food " matches an
                             // existing tag named "food".
                             var existingTag = (await client.Tags.GetAllAsync()).Where(x => x.Name.ToLower().Trim() == tag.ToLower().Trim()).FirstOrDefault();

@@ -2,8 +2,9 @@
  * Posts on a channel of platform "Other" by running the command the user stored on it (the "Other
  * Platform Post Command" box). The first word is the program and the rest its arguments, in which
  * [Title], [Content], [ImageLink] and [Keywords] are replaced by the post's values, keywords joined
- * by commas. The program is awaited, and its output and exit code are logged; a failure to start
- * it is logged, not thrown.
+ * by commas, with their double quotes escaped so that a quoted placeholder arrives whole. The
+ * program is awaited, and its output and exit code are logged; a failure to start it is logged,
+ * not thrown.
  */
 using System.Diagnostics;
 using System.Text.RegularExpressions;
@@ -33,7 +34,7 @@ namespace ChocalateTruffleDAL._3_PostingOnSocialMedia
             };
             foreach (var value in values)
             {
-                arguments = Regex.Replace(arguments, Regex.Escape(value.Key), _ => value.Value, RegexOptions.IgnoreCase);
+                arguments = Regex.Replace(arguments, Regex.Escape(value.Key), _ => Regex.Replace(value.Value, "(\\\\*)\"", "$1$1\\\""), RegexOptions.IgnoreCase);
             }
 
             try
