@@ -73,6 +73,7 @@ namespace ChocalateTruffle
                 // mutex this process never owned.
                 mutex.Close();
                 mutex = null;
+                StartupUri = null;
                 Application.Current.Shutdown(); // Exit the app
                 return;
             }

@@ -284,9 +284,15 @@ namespace ChocalateTruffle
             }
             catch { }
 
+            try
+            {
+                newCampaign.Temprature = float.Parse(GeneratePostTempratureTextBox.Text);
+            }
+            catch { }
+
             int postCount = 10;
 
-            Int32.TryParse(AutoGeneratePostCountTextBox.Text, out postCount);
+            if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out postCount)) postCount = 10;
 
             newCampaign.AutoGeneratePostCount = postCount;
             if (RewriteTheArticleCheckBox.IsChecked != null)
@@ -344,7 +350,7 @@ namespace ChocalateTruffle
             }
 
             DateTime maxDate = DateTime.Now.AddYears(10);
-            DateTime.TryParse(CampaignExpiresOnDateBox.Text, out maxDate);
+            if (!DateTime.TryParse(CampaignExpiresOnDateBox.Text, out maxDate)) maxDate = DateTime.Now.AddYears(10);
             newCampaign.CampaignExpiresOn = maxDate;
 
             var repo = new Repository();
@@ -400,7 +406,7 @@ namespace ChocalateTruffle
 
                 int postCount = 10;
 
-                Int32.TryParse(AutoGeneratePostCountTextBox.Text, out postCount);
+                if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out postCount)) postCount = 10;
 
                 campaign.AutoGeneratePostCount = postCount;
                 int autoGenerateMaxPostInterval = 24 * 60;
@@ -484,7 +490,7 @@ namespace ChocalateTruffle
                 }
 
                 DateTime maxDate = DateTime.Now.AddYears(10);
-                DateTime.TryParse(CampaignExpiresOnDateBox.Text, out maxDate);
+                if (!DateTime.TryParse(CampaignExpiresOnDateBox.Text, out maxDate)) maxDate = DateTime.Now.AddYears(10);
                 campaign.CampaignExpiresOn = maxDate;
 
                 var repo = new Repository();
@@ -673,12 +679,12 @@ namespace ChocalateTruffle
         }
 
         /// <summary>
-        /// Loads the DAL assembly by file name and reads its file version, not its assembly
-        /// version.
+        /// Loads the DAL assembly from the program's folder and reads its file version, not its
+        /// assembly version.
         /// </summary>
         private void GetCurrentVersion()
         {
-            string mainAssemblyWithVersion = applicationToUpdateAssemblyName;
+            string mainAssemblyWithVersion = System.IO.Path.Combine(currentApplicationLocation, applicationToUpdateAssemblyName);
             Assembly assem = Assembly.LoadFrom(mainAssemblyWithVersion);
             if (assem != null)
             {
@@ -789,9 +795,9 @@ namespace ChocalateTruffle
                 CurrentPostPage = 1;
                 TotalPostPagesForCurrentCampaign = 1;
             }
-            if (CampaignPageCount <= 0)
+            if (TotalPostPagesForCurrentCampaign <= 0)
             {
-                CampaignPageCount = 1;
+                TotalPostPagesForCurrentCampaign = 1;
             }
         }
 
@@ -970,7 +976,7 @@ namespace ChocalateTruffle
             {
                 int wordCount = 10;
 
-                Int32.TryParse(AutoGeneratePostCountTextBox.Text, out wordCount);
+                if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out wordCount)) wordCount = 10;
 
                 bool generatePostsForArticle =  false;
                 if (CampaignTypeCombobox.SelectedItem != null)
@@ -992,7 +998,7 @@ namespace ChocalateTruffle
 
                 int rewriteWordCount = 500;
 
-                Int32.TryParse(RewriteWordCountTextBox.Text, out rewriteWordCount);
+                if (!Int32.TryParse(RewriteWordCountTextBox.Text, out rewriteWordCount)) rewriteWordCount = 500;
 
 
                 var generators = new Generation();
@@ -1082,6 +1088,8 @@ namespace ChocalateTruffle
             }
             CurrentPost.LastPostedOn = DateTime.Now;
             campaign.LastPostSentOn = CurrentPost.LastPostedOn;
+            new Repository().UpdatePost(CurrentPost);
+            repo.UpdateCampaign(campaign);
 
 
         }
@@ -1091,7 +1099,7 @@ namespace ChocalateTruffle
             if (CampaignSocialChannelTargetCombobox.SelectedItem != null && CampaignSocialChannelTargetCombobox.SelectedItem is SocialChannel)
             {
                 var channelView = new SocialChannelView(CampaignSocialChannelTargetCombobox.SelectedItem as SocialChannel);
-                channelView.Show();
+                channelView.ShowDialog();
             }
             RefreshChannels();
         }
@@ -1102,6 +1110,7 @@ namespace ChocalateTruffle
             {
                 var repo = new Repository();
                 repo.DeleteChannel(CampaignSocialChannelTargetCombobox.SelectedItem as SocialChannel);
+                RefreshChannels();
             }
         }
 
@@ -1225,6 +1234,7 @@ namespace ChocalateTruffle
             }
             var humaniser = new Humanize();
             CurrentPost.SocialPostContent = humaniser.HumanizeText(CurrentPost.SocialPostContent, "Marketing", "Article");
+            PostContentTextBox.Text = CurrentPost.SocialPostContent;
             
         }
 
