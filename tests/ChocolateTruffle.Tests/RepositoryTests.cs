@@ -50,8 +50,9 @@ namespace ChocolateTruffle.Tests
             new Repository().CreatePost(new Post { SourceTitle = "Kept", SocialPostContent = "first", Campaign = campaign });
             new Repository().CreatePost(new Post { SourceTitle = "Gone", SocialPostContent = "x", Campaign = campaign });
             var posts = new Repository().GetPostsForCampaigns(campaign.ID);
-            posts.Single(p => p.SourceTitle == "Kept").SocialPostContent = "edited";
-            new Repository().UpdatePost(posts.Single(p => p.SourceTitle == "Kept"));
+            var kept = posts.Single(p => p.SourceTitle == "Kept");
+            kept.SocialPostContent = "edited";
+            new Repository().UpdatePost(kept);
             new Repository().DeletePost(posts.Single(p => p.SourceTitle == "Gone"));
             campaign.SocialMediaTargetChannel = new Repository().GetChannel("Blog");
             new Repository().UpdateCampaign(campaign);
