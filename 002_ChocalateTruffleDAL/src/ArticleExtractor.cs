@@ -8,6 +8,7 @@
 using HtmlAgilityPack;
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 public class ArticleExtractor
 {
@@ -36,7 +37,7 @@ public class ArticleExtractor
 
         // Extract headings and content
         foreach (var node in doc.DocumentNode.Descendants()
-            .Where(node => node.Name.StartsWith("h", StringComparison.OrdinalIgnoreCase)))
+            .Where(node => Regex.IsMatch(node.Name, "^h[1-6]$", RegexOptions.IgnoreCase)))
         {
             string headingText = node.InnerText.Trim();
             // Elements whose text is blank after trimming add nothing to the body.
@@ -56,12 +57,11 @@ public class ArticleExtractor
         HtmlNode nextNode = headingNode.NextSibling;
         string content = "";
 
-        // The walk ends at the last sibling or at the first sibling whose name starts with "h".
-        // Only direct text-node siblings contribute, so text inside sibling elements such as
-        // paragraphs is not read.
-        while (nextNode != null && !nextNode.Name.StartsWith("h", StringComparison.OrdinalIgnoreCase))
+        // The walk ends at the last sibling or at the first h1 to h6 sibling.
+        // Text nodes and elements such as paragraphs contribute their text; comments do not.
+        while (nextNode != null && !Regex.IsMatch(nextNode.Name, "^h[1-6]$", RegexOptions.IgnoreCase))
         {
-            if (nextNode.NodeType == HtmlNodeType.Text)
+            if (nextNode.NodeType == HtmlNodeType.Text || nextNode.NodeType == HtmlNodeType.Element)
             {
                 content += nextNode.InnerText.Trim();
             }

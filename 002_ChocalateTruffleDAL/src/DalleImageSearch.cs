@@ -42,8 +42,8 @@ public class DalleImageSearch
             User = "TestUser"
         });
 
-        // A null result gives an empty string. Otherwise the first URL is returned, and
-        // FirstOrDefault yields null when the result list is empty.
-        return imageResult != null ? imageResult.Results.Select(r => r.Url).FirstOrDefault() : "";
+        // A null result, or an error reply with no result list, gives an empty string. Otherwise the
+        // first URL is returned, and FirstOrDefault yields null when the result list is empty.
+        return imageResult?.Results != null ? imageResult.Results.Select(r => r.Url).FirstOrDefault() : "";
     }
 }

@@ -31,7 +31,7 @@ public class FacebookPost
             pageOrGroupId = apiKeys.PAGE_GROUP_ID;
             accessToken = apiKeys.FACEBOOK_PAGE_ACCESSTOKEN;
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
             var apiUrl = string.Format(ApiUrl, pageOrGroupId);
 
             // Prepare the parameters
@@ -40,6 +40,9 @@ public class FacebookPost
                 {"access_token", accessToken}
             };
 
+            // A post with no image comes with one empty link, which is left out like any blank one.
+            imageLinks = imageLinks.Where(link => !string.IsNullOrWhiteSpace(link)).ToArray();
+            List<string> imageIds = null;
             //construct the parameters based on articletype
             if (!string.IsNullOrEmpty(article))
             {
@@ -51,10 +54,9 @@ public class FacebookPost
                         break;
                     case ArticleType.Text:
                         // The Text case uploads the images and references the first returned ID in
-                        // the message. If no upload succeeds, indexing imageIds[0] throws, the
-                        // catch below handles it, and the method returns false.
-                        var imageIds = await UploadImages(client, imageLinks, pageOrGroupId, accessToken);
-                        parameters.Add("message", $"{title}'\r\n'{article}'\r\n'[Image](https://graph.facebook.com/v17.0/{pageOrGroupId}/photos/{imageIds[0]})");
+                        // the message; if no upload succeeds, the message has no image line.
+                        imageIds = await UploadImages(client, imageLinks, pageOrGroupId, accessToken);
+                        parameters.Add("message", $"{title}\r\n{article}" + (imageIds.Count > 0 ? $"\r\n[Image](https://graph.facebook.com/v17.0/{pageOrGroupId}/photos/{imageIds[0]})" : ""));
                         break;
                 }
             }
@@ -65,10 +67,10 @@ public class FacebookPost
                 parameters.Add("message",title);
             }
             // Uploaded image IDs are sent as a JSON array in attached_media, for example
-            // ["123","456"].
+            // ["123","456"]; images the Text case uploaded are not uploaded again.
             if (imageLinks.Length > 0)
             {
-                var imageIds = await UploadImages(client, imageLinks, pageOrGroupId, accessToken);
+                imageIds ??= await UploadImages(client, imageLinks, pageOrGroupId, accessToken);
 
                 parameters.Add("attached_media", JsonSerializer.Serialize(imageIds));
             }

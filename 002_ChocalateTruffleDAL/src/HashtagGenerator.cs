@@ -2,8 +2,8 @@
  * Asks a completions endpoint for hashtags and keywords drawn from article text, then turns the
  * reply into a list of strings that each start with "#". GenerateHashtagsAndKeywordsAsync
  * refreshes the shared static key from the repository settings on every call. It posts the prompt
- * as form fields and passes the raw response body to ExtractKeywords. A failed HTTP status returns
- * null rather than an empty list.
+ * as form fields and passes the response body to ExtractKeywords, which reads the text of its
+ * choices. A failed HTTP status returns null rather than an empty list.
  */
 using ChocalateTruffleDAL;
 using System.Net.Http.Headers;
@@ -55,10 +55,12 @@ public class HashtagGenerator
     private static List<string> ExtractKeywords(string responseBody, int numKeywords)
     {
         var keywords = new List<string>();
-        // The body is scanned line by line as plain text rather than parsed as JSON.
-        var lines = responseBody.Split('\n');
+        // Each choice's text continues the prompt after its "Keywords:" marker, so every line of
+        // it belongs to the keywords section.
+        var lines = System.Text.Json.JsonDocument.Parse(responseBody).RootElement.GetProperty("choices").EnumerateArray()
+            .SelectMany(choice => (choice.GetProperty("text").GetString() ?? string.Empty).Split('\n'));
 
-        bool isKeywordsSection = false;
+        bool isKeywordsSection = true;
 
         foreach (var line in lines)
         {
@@ -68,9 +70,7 @@ public class HashtagGenerator
                 keywords.Add(keyword);
             }
 
-            // Collection starts only after a line exactly equal to "Keywords:". Every later
-            // non-blank line is kept after trimming, and if the marker never appears the list
-            // stays empty.
+            // Every non-blank line is kept after trimming, since the section starts with the reply.
             if (line == "Keywords:")
             {
                 isKeywordsSection = true;

@@ -3,7 +3,8 @@
  * constructor loads the key from the repository settings and attaches it as a default header on a
  * single HttpClient that both calls reuse. HumanizeText first submits the content with its
  * readability and purpose settings. It then polls the document endpoint by id until the status
- * reads "done" and returns the output field.
+ * reads "done" and returns the output field, or throws when the status is missing, "failed" or
+ * "error".
  */
 using ChocalateTruffleDAL;
 using System;
@@ -52,10 +53,14 @@ public class Humanize
         // Property names bind case-sensitively here, which is why DocumentResponse uses the
         // service's lowercase names.
         var documentResponse = JsonSerializer.Deserialize<DocumentResponse>(responseContent);
-        // The loop has no attempt limit. It polls every 30 seconds until the status is "done" or a
-        // request fails and throws.
+        // The loop has no attempt limit. It polls every 30 seconds until the status is "done", or
+        // throws when a request fails or the service reports no status or a failure.
         while (documentResponse.status != "done")
         {
+            if (documentResponse.status == null || documentResponse.status == "failed" || documentResponse.status == "error")
+            {
+                throw new Exception("Undetectable could not humanize the document: " + documentResponse.status);
+            }
             Task.Delay(30000).Wait(); // wait for 30 seconds before checking the document status again
 
             var retrieveData = new

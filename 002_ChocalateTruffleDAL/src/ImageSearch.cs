@@ -27,7 +27,7 @@ class ImageSearch
     public async Task<string> SearchImageLink(string articleTitle)
     {
         // A new service client is built on every call, using the stored key.
-        var customSearchService = new CustomsearchService(new BaseClientService.Initializer
+        using var customSearchService = new CustomsearchService(new BaseClientService.Initializer
         {
             ApiKey = ApiKey
         });

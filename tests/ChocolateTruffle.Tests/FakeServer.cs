@@ -52,7 +52,7 @@ namespace ChocolateTruffle.Tests
                 }
                 var (status, reply) = handler(request);
                 context.Response.StatusCode = status;
-                context.Response.ContentType = reply.StartsWith("<") ? "text/xml" : "application/json";
+                context.Response.ContentType = reply.StartsWith("<html") ? "text/html" : reply.StartsWith("<") ? "text/xml" : "application/json";
                 var bytes = System.Text.Encoding.UTF8.GetBytes(reply);
                 if (request.Method != "HEAD")
                 {

@@ -48,10 +48,11 @@ namespace ChocolateTruffle.Tests
         }
 
         [Fact]
-        public async Task CampaignTitle_GivesOnePost()
+        public async Task CampaignTitle_GivesOnePost_AndAnUnknownCampaignNone()
         {
             var campaign = Stored("Campaign Title");
             await Generate(campaign);
+            await new Generation().GeneratePosts("Coffee", "", "", "no-such-campaign", 0);
 
             var post = Assert.Single(new Repository().GetPostsForCampaigns(campaign.ID));
             Assert.Equal("Coffee", post.SourceTitle);
@@ -92,6 +93,15 @@ namespace ChocolateTruffle.Tests
             Assert.Contains("reply-1", prompts[1]);
             Assert.Contains("reply-2", prompts[2]);
             Assert.Equal("Bearer sk-dialog", openAi.Requests[0].Headers["Authorization"]);
+        }
+
+        [Fact]
+        public void PageText_KeepsOnlyHeadingSections_AndDropsScripts()
+        {
+            using var page = new FakeServer(_ => (200, "<html><head><title>Brew</title></head><body><header>Menu</header><h1>Beans</h1><p>Roast them.</p><hr><h2>Water</h2>Hot</body></html>"));
+
+            Assert.Equal("Title: BrewKeywords: Description: Heading: BeansContent: Roast them.Heading: WaterContent: Hot", ArticleExtractor.ExtractArticle(page.Url));
+            Assert.Equal("Hi", HtmlParser.GetPlainText("<p>Hi</p><script>alert('x');</script>"));
         }
 
         [Fact]

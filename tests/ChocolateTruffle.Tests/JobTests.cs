@@ -106,7 +106,7 @@ namespace ChocolateTruffle.Tests
         }
 
         [Fact]
-        public async Task AutoSend_SkipsExpiredAndRecentCampaigns_AndStalePosts_AndSendsNothingForAnUnknownPlatform()
+        public async Task AutoSend_SkipsExpiredAndRecentCampaigns_AndStalePosts_SendsNothingForAnUnknownPlatform_AndGoesOnPastAFailedSend()
         {
             var expired = AutoCampaign(Command("a"), "Expired");
             expired.CampaignExpiresOn = DateTime.Now.AddMinutes(-1);
@@ -115,6 +115,7 @@ namespace ChocolateTruffle.Tests
             var stale = AutoCampaign(Command("c"), "Stale");
             stale.StaleDays = 3;
             var unknown = AutoCampaign(Command("d", "Myspace"), "Unknown");
+            var broken = AutoCampaign(Channel("e", "WordPressEmail"), "Broken");
             foreach (var c in new[] { expired, recent, stale })
             {
                 new Repository().UpdateCampaign(c);
@@ -123,6 +124,7 @@ namespace ChocolateTruffle.Tests
             Unsent(recent, "R");
             Unsent(stale, "S", daysOld: 5);
             Unsent(unknown, "U");
+            Unsent(broken, "B");
             using var log = new LogCapture();
 
             await new AutoSendPostsJob().Execute(null);
@@ -131,7 +133,10 @@ namespace ChocolateTruffle.Tests
             var repo = new Repository();
             Assert.Equal(new[] { 1, 1, 1 }, new[] { expired, recent, stale }.Select(c => repo.GetUnsentPostCountForCampaign(c.ID)));
             Assert.Equal(0, repo.GetUnsentPostCountForCampaign(unknown.ID));
+            Assert.NotNull(repo.GetCampaign(unknown.ID).LastPostSentOn);
+            Assert.Equal(1, repo.GetUnsentPostCountForCampaign(broken.ID));
             Assert.Contains("Stale Post : S was not sent.", log.Text);
+            Assert.Contains("Post B was not sent", log.Text);
         }
 
         private class NoopJob : IJob

@@ -86,6 +86,7 @@ namespace ChocolateTruffle.Tests
             Assert.Equal(2, check.GetPostsCountForACampaign(campaign.ID));
             Assert.Equal(1, check.GetUnsentPostCountForCampaign(campaign.ID));
             Assert.Equal("Edited", check.GetPostsForCampaigns(campaign.ID).Single(p => p.LastPostedOn != null).Title);
+            Assert.Contains(posts[0], new HashSet<Post>(check.GetPostsForCampaigns(campaign.ID)));
         }
 
         [Fact]

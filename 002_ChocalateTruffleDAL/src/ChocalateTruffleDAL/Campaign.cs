@@ -30,6 +30,11 @@ namespace ChocalateTruffleDAL
             }
             return false;
         }
+
+        public override int GetHashCode()
+        {
+            return this.ID.GetHashCode();
+        }
         /// <summary>
         /// The key is a new GUID string for each instance, so a campaign has its ID before it is
         /// ever saved.

@@ -65,14 +65,14 @@ namespace ChocalateTruffleDAL
         {
             // Returns the whole response body as a string; a non-success status throws
             // HttpRequestException.
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             return await httpClient.GetStringAsync(url);
         }
         public async Task SearchNews(string subjectTitle, string subjectDescription, string apiKey)
         {
             var client = new HttpClient();
-            string queryUrl = $"{BaseUrl}?q={Uri.EscapeDataString(subjectTitle)}&topic={Uri.EscapeDataString(subjectDescription)}&key={ApiKey}";
             this.ApiKey = apiKey;
+            string queryUrl = $"{BaseUrl}?q={Uri.EscapeDataString(subjectTitle)}&topic={Uri.EscapeDataString(subjectDescription)}&key={ApiKey}";
             try
             {
                 HttpResponseMessage response = await client.GetAsync(queryUrl);

@@ -20,12 +20,12 @@ namespace ChocalateTruffleDAL
             // Regular expression pattern to remove HTML tags
             string pattern = "<.*?>";
 
-            // Remove HTML tags from the input string
-            string plainText = Regex.Replace(html, pattern, string.Empty);
-
-            // Remove images, scripts, and links
-            plainText = Regex.Replace(plainText, @"<img[^>]+>|<a[^>]+>", string.Empty);
+            // Remove images, scripts, and links before the tags, so a script's code goes with it
+            string plainText = Regex.Replace(html, @"<img[^>]+>|<a[^>]+>", string.Empty);
             plainText = Regex.Replace(plainText, @"<script[^>]*?>.*?</script>", string.Empty, RegexOptions.IgnoreCase);
+
+            // Remove HTML tags from the input string
+            plainText = Regex.Replace(plainText, pattern, string.Empty);
 
             // Replace specific HTML entities with their corresponding characters
             plainText = Regex.Replace(plainText, "&nbsp;|&amp;|&lt;|&gt;|&quot;", " ");

@@ -125,7 +125,7 @@ namespace ChocalateTruffleDAL
             }
             if (scheduler != null)
             {
-                (scheduler as IDisposable)?.Dispose();
+                scheduler.Shutdown().GetAwaiter().GetResult();
             }
             // Clearing the singleton lets the next Instance access create a fresh scheduler.
             if (_instance != null)

@@ -24,7 +24,7 @@ namespace ChocalateTruffleDAL
         {
             using (var httpClient = new HttpClient())
             {
-                string requestUri = $"{ApiBaseUrl}/news?apikey={this.apiKey}&q={searchTerm}&language=en";
+                string requestUri = $"{ApiBaseUrl}news?apikey={this.apiKey}&q={Uri.EscapeDataString(searchTerm)}&language=en";
 
                 try
                 {

@@ -37,7 +37,7 @@ namespace ChocalateTruffleDAL
             var feeds = new List<GeneratableFeeds>();
             // The value is lowercased with spaces removed, so "Feed Title" matches "feedtitle";
             // any other value leaves the idea list empty and nothing is created.
-            string source = camp.PostGenerationTitleSource.ToLower().Replace(" ", "");
+            string source = camp?.PostGenerationTitleSource.ToLower().Replace(" ", "");
             switch (source)
             {
                 case "feedtitle":
@@ -254,15 +254,14 @@ namespace ChocalateTruffleDAL
         /// The input is split on commas and newlines, and each part is trimmed and then classed as
         /// a URL or a keyword by the pattern. Dot-separated word groups, with an optional http or
         /// https prefix and an optional path, count as a URL, while "best beans" has no dot and
-        /// becomes a keyword. A part made only of spaces trims to an empty string and is kept as an
-        /// empty keyword.
+        /// becomes a keyword. Parts made only of spaces or of a line end's '\r' are dropped.
         /// </summary>
         private (List<string>, List<string>) SplitUrlsAndKeywords(string input)
         {
             List<string> urlList = new List<string>();
             List<string> keywordList = new List<string>();
 
-            string[] parts = input.Split(new[] { ',', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = input.Split(new[] { ',', '\n' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 
             // Regex pattern to match a general URL.
             string urlPattern = @"^(http(s)?:\/\/)?([\w-]+\.)+[\w-]+(\/[\w- .\/?%&=]*)?$";

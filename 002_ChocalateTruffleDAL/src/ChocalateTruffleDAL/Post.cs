@@ -26,6 +26,11 @@ namespace ChocalateTruffleDAL
             }
             return false;
         }
+
+        public override int GetHashCode()
+        {
+            return this.id.GetHashCode();
+        }
         /// <summary>
         /// Integer key that EF Core generates on insert by convention, so new posts start at 0.
         /// </summary>

@@ -49,6 +49,7 @@ namespace ChocalateTruffleDAL
                     {
                         foreach (Campaign campaignToGenPost in campaigns)
                         {
+                            cancellationTokenSource.Token.ThrowIfCancellationRequested();
                             if (campaignToGenPost.CampaignExpiresOn != null && campaignToGenPost.CampaignExpiresOn <= DateTime.Now)
                             {
                                 Logger.Log($"Campaign {campaignToGenPost.Title} has expired");

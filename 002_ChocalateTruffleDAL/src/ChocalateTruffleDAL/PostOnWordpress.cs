@@ -192,9 +192,9 @@ namespace ChocalateTruffleDAL
         }
 
         /// <summary>
-        /// Takes the first string element anywhere in the response as the post ID, which matches a
-        /// successful metaWeblog.newPost reply carrying a single string value. A response with no
-        /// such element, or XML that cannot be parsed, is logged and rethrown.
+        /// Takes the first string element under the response's params as the post ID, which matches
+        /// a successful metaWeblog.newPost reply carrying a single string value. A fault reply, a
+        /// response with no such element, or XML that cannot be parsed, is logged and rethrown.
         /// </summary>
         private string GetPostIdFromXmlRpcResponse(string responseXml)
         {
@@ -204,7 +204,7 @@ namespace ChocalateTruffleDAL
                 XDocument responseDocument = XDocument.Parse(responseXml);
 
                 // Extract the post ID from the response XML
-                XElement? postIdElement = responseDocument.Descendants("string").FirstOrDefault();
+                XElement? postIdElement = responseDocument.Descendants("params").Descendants("string").FirstOrDefault();
 
                 if (postIdElement != null)
                 {

@@ -96,129 +96,139 @@ namespace ChocalateTruffleDAL
                                         }
                                     }
 
-                                    bool isTwitter = false;
-                                    bool isFacebook = false;
-                                    bool isGenericChannel = false;
-                                    bool isWordpressChannel = false;
-                                    // The platform and the XML-RPC choice come from the post's own
-                                    // campaign channel, not from campaignToSendPostFor.
-                                    bool useXmlRPC = unsentPost.Campaign.SocialMediaTargetChannel.UseXMLRPC;
-                                    bool isWordpressThroughEmailChannel = false;
-
-                                    // Platform names are matched trimmed and case-insensitively
-                                    // against twitter, facebook, wordpress, wordpressemail and
-                                    // other; any other value leaves every flag false, and nothing
-                                    // is sent for that post.
-                                    if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "twitter")
+                                    // A send that throws is logged and the post stays unsent, while the posts
+                                    // already sent on this page are still saved below.
+                                    try
                                     {
-                                        isTwitter = true;
-                                        isFacebook = false;
-                                        isGenericChannel = false;
-                                        isWordpressChannel = false;
-                                        isWordpressThroughEmailChannel = false;
+                                        bool isTwitter = false;
+                                        bool isFacebook = false;
+                                        bool isGenericChannel = false;
+                                        bool isWordpressChannel = false;
+                                        // The platform and the XML-RPC choice come from the post's own
+                                        // campaign channel, not from campaignToSendPostFor.
+                                        bool useXmlRPC = unsentPost.Campaign.SocialMediaTargetChannel.UseXMLRPC;
+                                        bool isWordpressThroughEmailChannel = false;
 
-                                    }
-                                    else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "facebook")
-                                    {
-                                        isTwitter = false;
-                                        isFacebook = true;
-                                        isGenericChannel = false;
-                                        isWordpressChannel = false;
-                                        isWordpressThroughEmailChannel = false;
+                                        // Platform names are matched trimmed and case-insensitively
+                                        // against twitter, facebook, wordpress, wordpressemail and
+                                        // other; any other value leaves every flag false, and nothing
+                                        // is sent for that post.
+                                        if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "twitter")
+                                        {
+                                            isTwitter = true;
+                                            isFacebook = false;
+                                            isGenericChannel = false;
+                                            isWordpressChannel = false;
+                                            isWordpressThroughEmailChannel = false;
 
-                                    }
-                                    else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "wordpress")
-                                    {
-                                        isTwitter = false;
-                                        isFacebook = false;
-                                        isGenericChannel = false;
-                                        isWordpressChannel = true;
-                                        isWordpressThroughEmailChannel = false;
+                                        }
+                                        else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "facebook")
+                                        {
+                                            isTwitter = false;
+                                            isFacebook = true;
+                                            isGenericChannel = false;
+                                            isWordpressChannel = false;
+                                            isWordpressThroughEmailChannel = false;
 
-                                    }
-                                    else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "wordpressemail")
-                                    {
-                                        isTwitter = false;
-                                        isFacebook = false;
-                                        isGenericChannel = false;
-                                        isWordpressChannel = false;
-                                        isWordpressThroughEmailChannel = true;
+                                        }
+                                        else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "wordpress")
+                                        {
+                                            isTwitter = false;
+                                            isFacebook = false;
+                                            isGenericChannel = false;
+                                            isWordpressChannel = true;
+                                            isWordpressThroughEmailChannel = false;
 
-                                    }
-                                    else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "other")
-                                    {
-                                        isTwitter = false;
-                                        isFacebook = false;
-                                        isWordpressChannel = false;
-                                        isGenericChannel = true;
-                                        isWordpressThroughEmailChannel = false;
+                                        }
+                                        else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "wordpressemail")
+                                        {
+                                            isTwitter = false;
+                                            isFacebook = false;
+                                            isGenericChannel = false;
+                                            isWordpressChannel = false;
+                                            isWordpressThroughEmailChannel = true;
 
-                                    }
+                                        }
+                                        else if (unsentPost.Campaign.SocialMediaTargetChannel.Platform.ToLower().Trim() == "other")
+                                        {
+                                            isTwitter = false;
+                                            isFacebook = false;
+                                            isWordpressChannel = false;
+                                            isGenericChannel = true;
+                                            isWordpressThroughEmailChannel = false;
+
+                                        }
 
 
-                                    if (isTwitter)
-                                    {
+                                        if (isTwitter)
+                                        {
                                         
-                                        // Only the first comma-separated image link is sent, so
-                                        // "a.jpg,b.jpg" gives "a.jpg", and an empty link string
-                                        // gives an empty first entry. Keywords are split into an
-                                        // array on commas.
-                                        await Twitter.PostTweet(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","));
-
-                                        unsentPost.LastPostedOn = DateTime.Now;
-                                    }
-                                    else if (isFacebook)
-                                    {
-                                        string contentToPost = unsentPost.SocialPostContent;
-
-                                        ArticleType articleType = ArticleType.Text;
-
-                                        // With no social text, the post's URL is shared as a link
-                                        // post instead of a text post, and Facebook receives all
-                                        // image links rather than only the first.
-                                        if (string.IsNullOrEmpty(contentToPost))
-                                        {
-                                            articleType = ArticleType.HeadlineWithLink;
-
-                                            contentToPost = unsentPost.PostURL;
-                                        }
-
-
-                                        await FacebookPost.PostArticleOnFacebook(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, contentToPost, unsentPost.SocialPostImageLink.Split(",").ToArray(), unsentPost.Keywords.Split(",").ToArray(), articleType);
-
-                                        unsentPost.LastPostedOn = DateTime.Now;
-                                    }
-                                    else if (isWordpressChannel)
-                                    {
-
-                                        // UseXMLRPC chooses PostOnWordpress, which creates the
-                                        // post through xmlrpc.php, over PostOnWordpressPCL; both
-                                        // get the first image link and no backlinks.
-                                        if (useXmlRPC)
-                                        {
-                                            await new PostOnWordpress().CreateWordPressPost(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","), Array.Empty<string>());
+                                            // Only the first comma-separated image link is sent, so
+                                            // "a.jpg,b.jpg" gives "a.jpg", and an empty link string
+                                            // gives an empty first entry. Keywords are split into an
+                                            // array on commas.
+                                            await Twitter.PostTweet(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","));
 
                                             unsentPost.LastPostedOn = DateTime.Now;
                                         }
-                                        else
+                                        else if (isFacebook)
                                         {
-                                            await new ChocolateTruffleDAL.PostOnWordpressPCL().CreateWordPressPost(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","), Array.Empty<string>());
+                                            string contentToPost = unsentPost.SocialPostContent;
+
+                                            ArticleType articleType = ArticleType.Text;
+
+                                            // With no social text, the post's URL is shared as a link
+                                            // post instead of a text post, and Facebook receives all
+                                            // image links rather than only the first.
+                                            if (string.IsNullOrEmpty(contentToPost))
+                                            {
+                                                articleType = ArticleType.HeadlineWithLink;
+
+                                                contentToPost = unsentPost.PostURL;
+                                            }
+
+
+                                            await FacebookPost.PostArticleOnFacebook(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, contentToPost, unsentPost.SocialPostImageLink.Split(",").ToArray(), unsentPost.Keywords.Split(",").ToArray(), articleType);
+
+                                            unsentPost.LastPostedOn = DateTime.Now;
+                                        }
+                                        else if (isWordpressChannel)
+                                        {
+
+                                            // UseXMLRPC chooses PostOnWordpress, which creates the
+                                            // post through xmlrpc.php, over PostOnWordpressPCL; both
+                                            // get the first image link and no backlinks.
+                                            if (useXmlRPC)
+                                            {
+                                                await new PostOnWordpress().CreateWordPressPost(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","), Array.Empty<string>());
+
+                                                unsentPost.LastPostedOn = DateTime.Now;
+                                            }
+                                            else
+                                            {
+                                                await new ChocolateTruffleDAL.PostOnWordpressPCL().CreateWordPressPost(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","), Array.Empty<string>());
+
+                                                unsentPost.LastPostedOn = DateTime.Now;
+                                            }
+                                        }
+                                        else if (isWordpressThroughEmailChannel)
+                                        {
+                                                await new ChocolateTruffleDAL.PostOnWordpressThroughEmail().CreateWordPressPost(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","), Array.Empty<string>());
+
+                                                unsentPost.LastPostedOn = DateTime.Now;
+                                        }
+                                        else if (isGenericChannel)
+                                        {
+
+                                            await PostOnGenericChannels.PostOnGenericChannel(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","));
 
                                             unsentPost.LastPostedOn = DateTime.Now;
                                         }
                                     }
-                                    else if (isWordpressThroughEmailChannel)
+                                    catch (Exception ex)
                                     {
-                                            await new ChocolateTruffleDAL.PostOnWordpressThroughEmail().CreateWordPressPost(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","), Array.Empty<string>());
-
-                                            unsentPost.LastPostedOn = DateTime.Now;
-                                    }
-                                    else if (isGenericChannel)
-                                    {
-
-                                        await PostOnGenericChannels.PostOnGenericChannel(unsentPost.Campaign.SocialMediaTargetChannel, unsentPost.Title, unsentPost.SocialPostContent, unsentPost.SocialPostImageLink.Split(",").FirstOrDefault(), unsentPost.Keywords.Split(","));
-
-                                        unsentPost.LastPostedOn = DateTime.Now;
+                                        Logger.Log($"Post {unsentPost.Title} was not sent: {ex.Message}");
+                                        continue;
                                     }
 
 
@@ -233,9 +243,8 @@ namespace ChocalateTruffleDAL
 
                                 }
 
-                                // Every post of the page is saved after the sends, stale ones
-                                // included. A send that throws skips this save for the whole page,
-                                // since only OperationCanceledException is caught.
+                                // Every post of the page is saved after the sends, stale and
+                                // failed ones included.
                                 foreach (Post unsentPost in AllUnsentPostsInCurrentPage)
                                 {
                                     repo.UpdatePost(unsentPost);

@@ -127,8 +127,8 @@ namespace ChocalateTruffleDAL
 
         public List<Post> GetPostsForCampaigns(string campaignID, int recordsPerPage = 20, int pageNUmber = 1)
         {
-            // Unlike GetUnsentPostsForCampaign, no OrderBy is applied before paging.
-            var posts = dbContext.Posts.Where(x => x.Campaign.ID == campaignID).Skip((pageNUmber - 1) * recordsPerPage).Take(recordsPerPage).Include(x=>x.Campaign).Include(x=>x.Campaign.SocialMediaTargetChannel).ToList();
+            // Posts are paged in the order they were stored.
+            var posts = dbContext.Posts.Where(x => x.Campaign.ID == campaignID).OrderBy(x => x.id).Skip((pageNUmber - 1) * recordsPerPage).Take(recordsPerPage).Include(x=>x.Campaign).Include(x=>x.Campaign.SocialMediaTargetChannel).ToList();
             return posts;
         }        
 

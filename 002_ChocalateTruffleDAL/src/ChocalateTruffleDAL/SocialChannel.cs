@@ -32,6 +32,11 @@ namespace ChocalateTruffleDAL
             return false;
         }
 
+        public override int GetHashCode()
+        {
+            return this.ChannelName.GetHashCode();
+        }
+
         /// <summary>
         /// The key value. Campaigns reference the channel through it, and Repository.GetChannel
         /// looks channels up by it.
