@@ -83,8 +83,10 @@ public class ArticleURLRetriever
                 // against the latest hop.
                 url = newUrl;
             }
-            catch (WebException)
+            catch (WebException ex)
             {
+                // An error status comes with a response of its own, which is closed here.
+                ex.Response?.Close();
                 // Return the last known good URL
                 return newUrl;
             }

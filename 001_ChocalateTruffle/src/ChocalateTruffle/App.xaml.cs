@@ -38,7 +38,7 @@ namespace ChocalateTruffle
             {
                 var currentProcessName = Process.GetCurrentProcess().ProcessName.ToLower();
                 // Matches every process with this name in any letter case, this one included.
-                var procs = Process.GetProcesses().Where(process => process.ProcessName.ToLower() == "chocolatetruffle").ToList();
+                var procs = Process.GetProcesses().Where(process => process.ProcessName.ToLower() == currentProcessName).ToList();
                 foreach (var proc in procs)
                 {
                     try

@@ -93,7 +93,7 @@ namespace ChocalateTruffle
         }
 
         /// <summary>
-        /// Matches by process name only, so every running instance called "chocolatetruffle" is
+        /// Matches by process name only, so every running instance with this process's name is
         /// killed, this one included. A failure for one process, such as access denied or already
         /// exited, is swallowed so the rest are still tried.
         /// </summary>
@@ -104,7 +104,7 @@ namespace ChocalateTruffle
                 var processName = Process.GetCurrentProcess().ProcessName.ToLower();
 
                 var processesToKill = Process.GetProcesses()
-                    .Where(process => process.ProcessName.ToLower() == "chocolatetruffle")
+                    .Where(process => process.ProcessName.ToLower() == processName)
                     .ToList();
 
                 foreach (var process in processesToKill)
@@ -550,7 +550,7 @@ namespace ChocalateTruffle
 
         private async void RunBackgroundTasks()
         {
-            Task.WaitAll(new Task[]{
+            await Task.WhenAll(new Task[]{
                 PostGeneratorJobCreator.Start(),
                 PostSenderJobCreator.Start()});
             
@@ -617,7 +617,7 @@ namespace ChocalateTruffle
 
 
                 GetCurrentVersion();
-                WebClient client = new WebClient();
+                using WebClient client = new WebClient();
                 var manifestString = client.DownloadString(manifestURL);
                 if (manifestString == null || string.IsNullOrEmpty(manifestString.Trim()))
                 {

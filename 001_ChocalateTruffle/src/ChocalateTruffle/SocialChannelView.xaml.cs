@@ -109,7 +109,8 @@ Please note that the process of obtaining Twitter API keys and access tokens may
                 {
                     // Selecting a platform can raise SelectionChanged, which shows a modal help
                     // dialog and may write a key template; the stored keys are assigned
-                    // afterwards, so they replace it.
+                    // afterwards, so they replace it. While the list is still empty this selects
+                    // nothing, and Window_Loaded selects the platform once the list is filled.
                     this.PlatformComboBox.SelectedItem = value.Platform;
                 }
                 catch
@@ -221,6 +222,10 @@ Please note that the process of obtaining Twitter API keys and access tokens may
             platforms.Add("Other"); 
 
             this.PlatformComboBox.ItemsSource = platforms;
+            if (_channelToEdit != null)
+            {
+                this.PlatformComboBox.SelectedItem = _channelToEdit.Platform;
+            }
         }
 
         private void PlatformComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
