@@ -88,6 +88,8 @@ namespace SocialBot
                     LastPostedOnDateBox.Text = string.Empty;
                 }
 
+                CampaignExpiresOnDateBox.Text = value.CampaignExpiresOn.ToString();
+
                 // An empty type falls back to "Article", one of the two items set in
                 // Window_Loaded.
                 if (!string.IsNullOrEmpty(value.CampaignType))
@@ -167,7 +169,7 @@ namespace SocialBot
             }
 
             int num4 = 10;
-            Int32.TryParse(AutoGeneratePostCountTextBox.Text, out num4);
+            if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out num4)) num4 = 10;
 
             newCampaign.AutoGeneratePostCount = num4;
 
@@ -248,6 +250,11 @@ namespace SocialBot
                     targetCampaign.LastPostSentOn = num2;
                 }
 
+                if (DateTime.TryParse(CampaignExpiresOnDateBox.Text, out DateTime num4))
+                {
+                    targetCampaign.CampaignExpiresOn = num4;
+                }
+
                 if (AutogeneratePosts.IsChecked != null && AutogeneratePosts.IsChecked.Value)
                 {
                     targetCampaign.AutoGeneratePosts = AutogeneratePosts.IsChecked.Value;
@@ -258,7 +265,7 @@ namespace SocialBot
                 }
 
                 int num3 = 10;
-                Int32.TryParse(AutoGeneratePostCountTextBox.Text, out num3);
+                if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out num3)) num3 = 10;
 
                 targetCampaign.AutoGeneratePostCount = num3;
 
@@ -314,6 +321,7 @@ namespace SocialBot
             {
                 Repository repo = new Repository();
                 repo.DeleteCampaign(CurrentCampaign);
+                CurrentCampaign = null;
                 RefreshCampaigns();
             }
         }
@@ -477,6 +485,8 @@ namespace SocialBot
                 AllPosts.ItemsSource = _repository.GetPostsForCampaigns(CurrentCampaign.ID, 12, CurrentPostPage);
 
                 this.TotalPostPagesForCurrentCampaign = (int)Math.Ceiling((decimal)_repository.GetPostsCountForACampaign(CurrentCampaign.ID) / 12m);
+                if (this.TotalPostPagesForCurrentCampaign < 1)
+                    this.TotalPostPagesForCurrentCampaign = 1;
 
 
             }
@@ -682,7 +692,7 @@ namespace SocialBot
             {
                 Generation generate = new Generation();
                 int num = 10;
-                Int32.TryParse(AutoGeneratePostCountTextBox.Text, out num);
+                if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out num)) num = 10;
 
                 bool makereadable = true;
 
@@ -742,6 +752,7 @@ namespace SocialBot
                 var channel = CampaignSocialChannelTargetCombobox.SelectedItem as SocialChannel;
                 var repo = new Repository();
                 repo.DeleteChannel(channel);
+                RefreshChannels();
             }
         }
 

@@ -40,6 +40,7 @@ namespace SocialBot
                     channel.Platform = this.PlatformComboBox.SelectedItem.ToString();
                 }
                
+                channel.APIKeysCommaSeparated = APIKeysTextBox.Text;
                 channel.OtherPlatformPostCommand = OtherPlatformPostCommandTextBox.Text;
                 channel.TitleCreationPrompt = TitleGenerationPromptTextBox.Text;
                 channel.ArticleCreationPrompt = ArticleGenerationPromptTextBox.Text;
@@ -61,6 +62,7 @@ namespace SocialBot
                 {
 
                 }
+                APIKeysTextBox.Text = value.APIKeysCommaSeparated;
                 OtherPlatformPostCommandTextBox.Text = value.OtherPlatformPostCommand;
                 TitleGenerationPromptTextBox.Text= value.TitleCreationPrompt;
                 ArticleGenerationPromptTextBox.Text= value.ArticleCreationPrompt;
@@ -141,6 +143,13 @@ namespace SocialBot
             datasource.Add("Twitter");
             datasource.Add("Other");
             this.PlatformComboBox.ItemsSource = datasource;
+            // An edited channel's platform can be selected only now that the list is filled; its
+            // stored keys then replace the template that the selection writes.
+            if (_channelToEdit != null)
+            {
+                this.PlatformComboBox.SelectedItem = _channelToEdit.Platform;
+                this.APIKeysTextBox.Text = _channelToEdit.APIKeysCommaSeparated;
+            }
         }
 
         /// <summary>

@@ -514,6 +514,7 @@ namespace ChocalateTruffle
             {
                 var repo = new Repository();
                 repo.DeleteCampaign(CurrentCampaign);
+                CurrentCampaign = null;
                 RefreshCampaigns();
             }
         }
