@@ -12,6 +12,11 @@ using System.Text.RegularExpressions;
 
 public class ArticleExtractor
 {
+    /// <summary>
+    /// Matches the names of the heading elements h1 to h6.
+    /// </summary>
+    private static readonly Regex HeadingName = new Regex("^h[1-6]$", RegexOptions.IgnoreCase);
+
     public static string ExtractArticle(string url)
     {
         string postBody = string.Empty;
@@ -37,7 +42,7 @@ public class ArticleExtractor
 
         // Extract headings and content
         foreach (var node in doc.DocumentNode.Descendants()
-            .Where(node => Regex.IsMatch(node.Name, "^h[1-6]$", RegexOptions.IgnoreCase)))
+            .Where(node => HeadingName.IsMatch(node.Name)))
         {
             string headingText = node.InnerText.Trim();
             // Elements whose text is blank after trimming add nothing to the body.
@@ -59,7 +64,7 @@ public class ArticleExtractor
 
         // The walk ends at the last sibling or at the first h1 to h6 sibling.
         // Text nodes and elements such as paragraphs contribute their text; comments do not.
-        while (nextNode != null && !Regex.IsMatch(nextNode.Name, "^h[1-6]$", RegexOptions.IgnoreCase))
+        while (nextNode != null && !HeadingName.IsMatch(nextNode.Name))
         {
             if (nextNode.NodeType == HtmlNodeType.Text || nextNode.NodeType == HtmlNodeType.Element)
             {

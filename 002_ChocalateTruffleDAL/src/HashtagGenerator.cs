@@ -21,8 +21,7 @@ public class HashtagGenerator
         string apiUrl = "https://api.openai.com/v1/engines/davinci-codex/completions";
 
 
-        // The prompt ends with "Keywords:", the same marker ExtractKeywords looks for in the
-        // reply.
+        // The prompt ends with "Keywords:", so the reply's text continues with the keywords.
         string prompt = $"Generate hashtags and keywords based on the following article:\n{articleText}\n\nKeywords:";
 
         using (var httpClient = new HttpClient())
@@ -60,20 +59,13 @@ public class HashtagGenerator
         var lines = System.Text.Json.JsonDocument.Parse(responseBody).RootElement.GetProperty("choices").EnumerateArray()
             .SelectMany(choice => (choice.GetProperty("text").GetString() ?? string.Empty).Split('\n'));
 
-        bool isKeywordsSection = true;
-
+        // Every non-blank line is kept after trimming.
         foreach (var line in lines)
         {
-            if (isKeywordsSection && !string.IsNullOrWhiteSpace(line))
+            if (!string.IsNullOrWhiteSpace(line))
             {
                 var keyword = line.Trim();
                 keywords.Add(keyword);
-            }
-
-            // Every non-blank line is kept after trimming, since the section starts with the reply.
-            if (line == "Keywords:")
-            {
-                isKeywordsSection = true;
             }
         }
         // Each entry gets a "#" prefix and the list is cut to numKeywords; for example, 12
