@@ -46,14 +46,14 @@ namespace ChocalateTruffleDAL
             request.Cx = this.ProgrammableSearchEngine;
             request.Q = subject;
             var result = request.Execute();
-            foreach (var item1 in result.Items)
+            foreach (var resultItem in result.Items)
             {
                 var item = new SearchResult();
-                item.Title = item1.Title;
-                item.URL = item1.FormattedUrl;
-                if (item1.Image != null && item1.Image.ContextLink != null)
+                item.Title = resultItem.Title;
+                item.URL = resultItem.FormattedUrl;
+                if (resultItem.Image != null && resultItem.Image.ContextLink != null)
                 {
-                    item.ImageURL = item1.Image.ContextLink;
+                    item.ImageURL = resultItem.Image.ContextLink;
                 }
 
                 return item;

@@ -64,7 +64,7 @@ namespace ChocalateTruffleDAL
 
             // Dictionary.Add throws for a name that is already registered, so each name can be
             // added only once per instance.
-            jobs.Add(jobName.ToString(), job);
+            jobs.Add(jobName, job);
             Logger.Log($"Job created with the key {jobName}");
             triggers.Add(jobName + "_Trigger", trigger);
         }

@@ -53,7 +53,7 @@ namespace ChocalateTruffleDAL
 
             openAiService.SetDefaultModelId(gptModelToUse);
             
-            var completionResult = await ((IChatCompletionService)openAiService.ChatCompletion).CreateCompletion(new ChatCompletionCreateRequest()
+            var completionResult = await openAiService.ChatCompletion.CreateCompletion(new ChatCompletionCreateRequest()
             {
                 Messages = new List<ChatMessage>()
         {

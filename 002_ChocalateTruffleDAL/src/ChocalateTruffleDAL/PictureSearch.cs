@@ -27,10 +27,10 @@ namespace ChocalateTruffleDAL
             // unless forcePostCreation is true. The interval is checked only once per call, so a
             // single call can still create many posts.
             if (camp != null && camp.LastPostCreatedOn != null 
-                && (DateTime)camp!.LastPostCreatedOn!.Value!.AddMinutes(camp!.AutoGenerateIntervalInMinutes) > DateTime.Now
+                && camp.LastPostCreatedOn.Value.AddMinutes(camp.AutoGenerateIntervalInMinutes) > DateTime.Now
                 && forcePostCreation==false)
             {
-                Logger.Log($"Cannot create new posts before {camp!.LastPostCreatedOn!.Value!.AddMinutes(camp!.AutoGenerateIntervalInMinutes)}");
+                Logger.Log($"Cannot create new posts before {camp.LastPostCreatedOn.Value.AddMinutes(camp.AutoGenerateIntervalInMinutes)}");
                 return;
             }
 
@@ -335,8 +335,7 @@ namespace ChocalateTruffleDAL
             {
                 bool foundDuplicate = false;
                 string foundLink = string.Empty;
-                var dt = DateTime.Now;
-                dt = item.PublishDate.DateTime;
+                var publishDate = item.PublishDate.DateTime;
                 if (staleDays > 0)
                 {
                     // The publish date at midnight is compared with a cutoff that carries the
@@ -361,7 +360,7 @@ namespace ChocalateTruffleDAL
                     idea.Add(new GeneratableFeeds()
                     {
                         Link = foundLink,
-                        LinkDate = dt,
+                        LinkDate = publishDate,
                         Title = item!.Title.Text,
                         Description = item!.Summary.Text,
                         CampaignTitle = title,

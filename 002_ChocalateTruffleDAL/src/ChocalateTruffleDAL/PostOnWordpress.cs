@@ -62,25 +62,25 @@ namespace ChocalateTruffleDAL
 
             if(fetchedChannel != null && fetchedChannel.Platform != null && fetchedChannel.Platform.ToLower() == "wordpress")
             {
-                WordpressKeys kaysForWordpress = new WordpressKeys(fetchedChannel.APIKeysCommaSeparated);
+                WordpressKeys keysForWordpress = new WordpressKeys(fetchedChannel.APIKeysCommaSeparated);
 
-                string wordpressCategory = kaysForWordpress.WORDPRESS_CATEGORY;
+                string wordpressCategory = keysForWordpress.WORDPRESS_CATEGORY;
 
                 // Appends the endpoint path with exactly one slash, so a site URL with or without
                 // a trailing slash ends in "/xmlrpc.php".
-                if (!kaysForWordpress.WORDPRESS_URL.EndsWith("/"))
+                if (!keysForWordpress.WORDPRESS_URL.EndsWith("/"))
                 {
-                    WordPressApiUrl = kaysForWordpress.WORDPRESS_URL + "/" + "xmlrpc.php";
+                    WordPressApiUrl = keysForWordpress.WORDPRESS_URL + "/" + "xmlrpc.php";
                 }
                 else
                 {
-                    WordPressApiUrl = kaysForWordpress.WORDPRESS_URL + "xmlrpc.php";
+                    WordPressApiUrl = keysForWordpress.WORDPRESS_URL + "xmlrpc.php";
                 }
 
 
-                WordPressUsername = kaysForWordpress.WORDPRESS_USERNAME;
+                WordPressUsername = keysForWordpress.WORDPRESS_USERNAME;
 
-                WordPressPassword = kaysForWordpress.WORDPRESS_PASSWORD;
+                WordPressPassword = keysForWordpress.WORDPRESS_PASSWORD;
 
 
 

@@ -92,17 +92,15 @@ namespace ChocalateTruffleDAL
         }
 
         public List<Campaign> GetCampaigns(int noOfRecordsPerPage = 20, int pageNumber = 1) {
-            List<Campaign> campaigns = new List<Campaign>();
             // Page 3 with 20 per page skips 40 rows and returns up to 20, with the channel loaded
             // for each campaign.
-            campaigns = dbContext.Campaigns.OrderByDescending(x => x.CreateOn).Skip((pageNumber - 1) * noOfRecordsPerPage).Take(noOfRecordsPerPage).Include(x=>x.SocialMediaTargetChannel).ToList();            
+            List<Campaign> campaigns = dbContext.Campaigns.OrderByDescending(x => x.CreateOn).Skip((pageNumber - 1) * noOfRecordsPerPage).Take(noOfRecordsPerPage).Include(x=>x.SocialMediaTargetChannel).ToList();            
             return campaigns;
         }
 
         public List<Campaign> GetCampaignsWithAutoGeneratePosts(int noOfRecordsPerPage = 20, int pageNumber = 1)
         {
-            List<Campaign> campaigns = new List<Campaign>();
-            campaigns = dbContext.Campaigns.Where(x => x.AutoGeneratePosts == true).OrderByDescending(x => x.CreateOn).Skip((pageNumber - 1) * noOfRecordsPerPage).Take(noOfRecordsPerPage).Include(x => x.SocialMediaTargetChannel).ToList();
+            List<Campaign> campaigns = dbContext.Campaigns.Where(x => x.AutoGeneratePosts == true).OrderByDescending(x => x.CreateOn).Skip((pageNumber - 1) * noOfRecordsPerPage).Take(noOfRecordsPerPage).Include(x => x.SocialMediaTargetChannel).ToList();
             return campaigns;
         }
 
@@ -114,8 +112,7 @@ namespace ChocalateTruffleDAL
 
         public List<Campaign> GetCampaignsWithAutoSendPosts(int noOfRecordsPerPage = 20, int pageNumber = 1)
         {
-            List<Campaign> campaigns = new List<Campaign>();
-            campaigns = dbContext.Campaigns.Where(x => x.AutoPostOnSocialMedia == true).OrderByDescending(x => x.CreateOn).Skip((pageNumber - 1) * noOfRecordsPerPage).Take(noOfRecordsPerPage).Include(x => x.SocialMediaTargetChannel).ToList();
+            List<Campaign> campaigns = dbContext.Campaigns.Where(x => x.AutoPostOnSocialMedia == true).OrderByDescending(x => x.CreateOn).Skip((pageNumber - 1) * noOfRecordsPerPage).Take(noOfRecordsPerPage).Include(x => x.SocialMediaTargetChannel).ToList();
             return campaigns;
         }
 
@@ -125,10 +122,10 @@ namespace ChocalateTruffleDAL
             return totalCount;
         }
 
-        public List<Post> GetPostsForCampaigns(string campaignID, int recordsPerPage = 20, int pageNUmber = 1)
+        public List<Post> GetPostsForCampaigns(string campaignID, int recordsPerPage = 20, int pageNumber = 1)
         {
             // Posts are paged in the order they were stored.
-            var posts = dbContext.Posts.Where(x => x.Campaign.ID == campaignID).OrderBy(x => x.id).Skip((pageNUmber - 1) * recordsPerPage).Take(recordsPerPage).Include(x=>x.Campaign).Include(x=>x.Campaign.SocialMediaTargetChannel).ToList();
+            var posts = dbContext.Posts.Where(x => x.Campaign.ID == campaignID).OrderBy(x => x.id).Skip((pageNumber - 1) * recordsPerPage).Take(recordsPerPage).Include(x=>x.Campaign).Include(x=>x.Campaign.SocialMediaTargetChannel).ToList();
             return posts;
         }        
 
@@ -142,8 +139,7 @@ namespace ChocalateTruffleDAL
         public Campaign? GetCampaign(string id)
         {
             // Only the campaign row is queried; the channel is not included here.
-            var campaigns = dbContext.Campaigns.Where(x => x.ID == id).FirstOrDefault();  
-            return campaigns;
+            return dbContext.Campaigns.Where(x => x.ID == id).FirstOrDefault();
         }
 
         public List<SocialChannel> GetChannels()
@@ -154,8 +150,7 @@ namespace ChocalateTruffleDAL
 
         public SocialChannel? GetChannel(string channelName)
         {
-            var channels = dbContext.SocialChannels.Where(x => x.ChannelName == channelName).FirstOrDefault();
-            return channels;
+            return dbContext.SocialChannels.Where(x => x.ChannelName == channelName).FirstOrDefault();
         }
 
         public void CreateCampaign(Campaign campaign)

@@ -48,12 +48,12 @@ namespace ChocolateTruffleDAL
         public async Task CreateWordPressPost(SocialChannel channel, string title, string article, string mainImageLink, string[] keywords, string[] backlinks)
         {
             var db = new Repository();
-            var sm = db.GetChannel(channel.ChannelName);
+            var storedChannel = db.GetChannel(channel.ChannelName);
             // A missing channel, a channel with no platform, or any other platform returns
             // silently; the platform check ignores case.
-            if (sm != null && sm.Platform != null && sm.Platform.ToLower() == "wordpress")
+            if (storedChannel != null && storedChannel.Platform != null && storedChannel.Platform.ToLower() == "wordpress")
             {
-                WordpressKeys apiKeys = new WordpressKeys(sm.APIKeysCommaSeparated);
+                WordpressKeys apiKeys = new WordpressKeys(storedChannel.APIKeysCommaSeparated);
                 var category = apiKeys.WORDPRESS_CATEGORY;
                 // The base is normalised to end in a single slash before "wp-json/", so a base of
                 // "blog" or "blog/" both become "blog/wp-json/".

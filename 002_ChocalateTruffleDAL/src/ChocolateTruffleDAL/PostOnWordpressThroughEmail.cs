@@ -65,7 +65,7 @@ namespace ChocolateTruffleDAL
                 // line.
                 string emailContent = PrepareEmailContent(title, article,
                 keywords, categories, "Published");
-                var email1 = new MailRequest
+                var mailRequest = new MailRequest
                 {
                     ToEmail = email,
                     Subject = title,
@@ -73,8 +73,8 @@ namespace ChocolateTruffleDAL
                 };
                 // Only the main image is attached, and SendEmailAsync downloads it from this URL
                 // at send time.
-                email1.AttachmentUrls.Add(mainImageLink);
-                await SendEmailAsync(email1);
+                mailRequest.AttachmentUrls.Add(mainImageLink);
+                await SendEmailAsync(mailRequest);
             }
         }
         private void LogSmtpServerDetails()
@@ -137,24 +137,21 @@ namespace ChocolateTruffleDAL
                 {
                     try
                     {
-                        using (var client = new System.Net.WebClient())
+                        // Download the image as a byte array
+                        var imageBytes = await DownloadImage(url);
+
+                        // DownloadImage returns null on any failure, and no attachment is
+                        // added for that URL.
+                        if (imageBytes != null)
                         {
-                            // Download the image as a byte array
-                            var imageBytes = await DownloadImage(url);
+                            // The attachment name is the last path segment of the URL as
+                            // given.
+                            var fileName = Path.GetFileName(url);
+                            // Determine the correct content type
+                            string contentType = GetContentTypeFromImage(imageBytes);
 
-                            // DownloadImage returns null on any failure, and no attachment is
-                            // added for that URL.
-                            if (imageBytes != null)
-                            {
-                                // The attachment name is the last path segment of the URL as
-                                // given.
-                                var fileName = Path.GetFileName(url);
-                                // Determine the correct content type
-                                string contentType = GetContentTypeFromImage(imageBytes);
-
-                                // Attach the file using the correct content type
-                                builder.Attachments.Add(fileName, imageBytes, MimeKit.ContentType.Parse(contentType));
-                            }
+                            // Attach the file using the correct content type
+                            builder.Attachments.Add(fileName, imageBytes, MimeKit.ContentType.Parse(contentType));
                         }
                     }
                     catch (Exception ex)
@@ -192,9 +189,8 @@ namespace ChocolateTruffleDAL
                 // normally even when no mail went out.
                 Logger.Log("Error sending the email: " + ex.Message + ex.StackTrace);
 
-                if (ex is MailKit.Net.Smtp.SmtpCommandException)
+                if (ex is MailKit.Net.Smtp.SmtpCommandException smtpEx)
                 {
-                    var smtpEx = (MailKit.Net.Smtp.SmtpCommandException)ex;
                     // The server reply is read from the non-public "response" field by reflection;
                     // if that field does not exist, nothing more is logged.
                     var field = typeof(MailKit.Net.Smtp.SmtpCommandException).GetField("response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
