@@ -2,7 +2,7 @@ using ChocolateTruffle.ApplicationReleaseConsole;
 using ChocolateTruffle.AmazonProduct;
 using ChocalateTruffleDAL;
 using ChocalateTruffleDAL.DAL;
-using ChocalateTruffleDAL._3_PostingOnSocialMedia;
+using ChocalateTruffleDAL.PostingOnSocialMedia;
 using ChocolateTruffleDAL;
 using Newtonsoft.Json;
 using System;

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using Twitter = ChocalateTruffleDAL.Posting.PostOnTwitter;
 using System.Linq;
 using System.Threading.Tasks;
-using ChocalateTruffleDAL._3_PostingOnSocialMedia;
+using ChocalateTruffleDAL.PostingOnSocialMedia;
 using ChocolateTruffleDAL;
 using Quartz;
 

@@ -9,7 +9,7 @@
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 
-namespace ChocalateTruffleDAL._3_PostingOnSocialMedia
+namespace ChocalateTruffleDAL.PostingOnSocialMedia
 {
     public static class PostOnGenericChannels
     {
