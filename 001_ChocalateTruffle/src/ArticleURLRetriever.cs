@@ -113,7 +113,7 @@ public class ArticleURLRetriever
     /// may be relative, or the string "NULL" when the header is missing. Other statuses return the
     /// input. Errors are not caught here.
     /// </summary>
-    public static string GrtUrl(string url)
+    public static string GetUrl(string url)
     {
         string location = url;
         var request = WebRequest.Create(url) as HttpWebRequest;

@@ -166,30 +166,30 @@ Make sure to keep your API key secure and avoid sharing it publicly or committin
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
-            List<Setting> settingsLIst = new List<Setting>();
+            List<Setting> settingsList = new List<Setting>();
             // Setting names are the enum member names as text. Renaming a member changes the
             // stored name and orphans values saved under the old one.
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.OpenAIAPIKey.ToString(), SettingValue = OpenAPIKeyBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.PixbayAPIKey.ToString(), SettingValue = PixbayAPIKeyBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.UndetectablAPIKey.ToString(), SettingValue = UndetectablAPIKeyBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.GoogleSearchAPIKey.ToString(), SettingValue = GoogleSearchAPIBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.GoogleProgrSearchEngineID.ToString(), SettingValue = GoogleProgrSearchEngineIDBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.AmazonAffiliateID.ToString(), SettingValue = AmazonAffiliateIDBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.AmazonAdvertisingAPIAccessKey.ToString(), SettingValue = AmazonAdvertisingAPIAccessKeyBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.AmazonAdvertisingAPISecretKey.ToString(), SettingValue = AmazonAdvertisingAPISecretKeyBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.LicenseKey.ToString(), SettingValue = ActivationKeyTextBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.LicenseText.ToString(), SettingValue = LicenseTextBox.Text });
-            settingsLIst.Add(new Setting { SettingName = APIKeysEnum.LicensedUserEmail.ToString(), SettingValue = LicensedUserEmailBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.OpenAIAPIKey.ToString(), SettingValue = OpenAPIKeyBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.PixbayAPIKey.ToString(), SettingValue = PixbayAPIKeyBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.UndetectablAPIKey.ToString(), SettingValue = UndetectablAPIKeyBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.GoogleSearchAPIKey.ToString(), SettingValue = GoogleSearchAPIBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.GoogleProgrSearchEngineID.ToString(), SettingValue = GoogleProgrSearchEngineIDBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.AmazonAffiliateID.ToString(), SettingValue = AmazonAffiliateIDBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.AmazonAdvertisingAPIAccessKey.ToString(), SettingValue = AmazonAdvertisingAPIAccessKeyBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.AmazonAdvertisingAPISecretKey.ToString(), SettingValue = AmazonAdvertisingAPISecretKeyBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.LicenseKey.ToString(), SettingValue = ActivationKeyTextBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.LicenseText.ToString(), SettingValue = LicenseTextBox.Text });
+            settingsList.Add(new Setting { SettingName = APIKeysEnum.LicensedUserEmail.ToString(), SettingValue = LicensedUserEmailBox.Text });
 
 
             Repository repo = new Repository();
-            foreach (var item in settingsLIst)
+            foreach (var item in settingsList)
             {
                 // Every name is removed first, and the whole list is then written in a single
                 // call. If SaveSettings throws, these deletions have already run.
                 repo.DeleteSetting(item.SettingName);
             }
-            repo.SaveSettings(settingsLIst);
+            repo.SaveSettings(settingsList);
             try
             {
                 // Same reason as in CloseButton_Click: this setter throws when the dialog was not

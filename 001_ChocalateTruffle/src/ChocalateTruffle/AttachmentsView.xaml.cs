@@ -71,13 +71,12 @@ namespace ChocalateTruffle
         /// </summary>
         private void BrowseToFileButton_Click(object sender, RoutedEventArgs e)
         {
-            OpenFileDialog op = new OpenFileDialog();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
 
-            op.Filter = "All Files (*.*)|*.*";
-            if (op.ShowDialog() == true)
+            openFileDialog.Filter = "All Files (*.*)|*.*";
+            if (openFileDialog.ShowDialog() == true)
             {
-                var file = op.FileName;
-                FilePathBox.Text = file;
+                FilePathBox.Text = openFileDialog.FileName;
             }
         }
     }

@@ -246,15 +246,15 @@ namespace ChocalateTruffle
                 newCampaign.SocialMediaTargetChannel = CampaignSocialChannelTargetCombobox.SelectedItem as SocialChannel;
             }
             newCampaign.PromotionalLinks = PromotionalLinksTextBox.Text;
-            DateTime val;
-            if (DateTime.TryParse(LastPostedOnDateBox.Text, out val))
+            DateTime lastPostSentOn;
+            if (DateTime.TryParse(LastPostedOnDateBox.Text, out lastPostSentOn))
             {
-                newCampaign.LastPostSentOn = val;
+                newCampaign.LastPostSentOn = lastPostSentOn;
             }
-            DateTime val1;
-            if (DateTime.TryParse(CampaignExpiresOnDateBox.Text, out val1))
+            DateTime expiresOn;
+            if (DateTime.TryParse(CampaignExpiresOnDateBox.Text, out expiresOn))
             {
-                newCampaign.CampaignExpiresOn = val1;
+                newCampaign.CampaignExpiresOn = expiresOn;
             }
             // IsChecked is bool?, and a null (indeterminate) check box is stored as false.
             if (AutogeneratePosts.IsChecked != null)
@@ -390,10 +390,10 @@ namespace ChocalateTruffle
                     campaign.CampaignType = CampaignTypeCombobox.SelectedItem.ToString();
                 }
 
-                DateTime val;
-                if (DateTime.TryParse(LastPostedOnDateBox.Text, out val))
+                DateTime lastPostSentOn;
+                if (DateTime.TryParse(LastPostedOnDateBox.Text, out lastPostSentOn))
                 {
-                    campaign.LastPostSentOn = val;
+                    campaign.LastPostSentOn = lastPostSentOn;
                 }
                 if (AutogeneratePosts.IsChecked != null)
                 {
@@ -589,10 +589,10 @@ namespace ChocalateTruffle
             }
             
             string fixedVersionString = versionString;
-            string[] _versionNumberParts = versionString.Split('.');
-            if (_versionNumberParts.Length < 4)
+            string[] versionNumberParts = versionString.Split('.');
+            if (versionNumberParts.Length < 4)
             {
-                for(int i = _versionNumberParts.Length; i < 4; i++)
+                for(int i = versionNumberParts.Length; i < 4; i++)
                 {
                    
                     if(!fixedVersionString.EndsWith("."))
@@ -632,17 +632,17 @@ namespace ChocalateTruffle
                 {
                     var currentVersion = new Version(FixVersionString(CurrentTargetVersion));
 
-                    List<Version> versions = updateResponse.VersionHistory.ToList().Select(x => new Version(FixVersionString(x.VersionNumber))).ToList();
+                    List<Version> versions = updateResponse.VersionHistory.Select(x => new Version(FixVersionString(x.VersionNumber))).ToList();
                     var newVersion = versions.Max();
                     if (newVersion != null)
                     {
 
 
 
-                        var currentVersionInfo = updateResponse.VersionHistory.Where(x => FixVersionString(x.VersionNumber) == newVersion.ToString()).LastOrDefault();
-                        if (currentVersionInfo != null)
+                        var newestVersionInfo = updateResponse.VersionHistory.Where(x => FixVersionString(x.VersionNumber) == newVersion.ToString()).LastOrDefault();
+                        if (newestVersionInfo != null)
                         {
-                            var targetVersion = new Version(currentVersionInfo.VersionNumber);
+                            var targetVersion = new Version(newestVersionInfo.VersionNumber);
 
                             if (currentVersion >= targetVersion)
                             {
@@ -651,13 +651,13 @@ namespace ChocalateTruffle
                             }
 
                             // Kept in a static field, so it outlives this window instance.
-                            newSetupFileName = currentVersionInfo.SetupFileName;
+                            newSetupFileName = newestVersionInfo.SetupFileName;
 
-                            StatusTextBlock.Text = currentVersionInfo.Description + "\n\r" + StatusTextBlock.Text;
+                            StatusTextBlock.Text = newestVersionInfo.Description + "\n\r" + StatusTextBlock.Text;
 
-                            StatusTextBlock.Text = $"New version available {currentVersionInfo.VersionNumber} at {setupFileURL}{currentVersionInfo.SetupFileName}"+ "\n\r" + StatusTextBlock.Text;
-                            MessageBox.Show(setupFileURL + currentVersionInfo.SetupFileName, "A new version is available!!");
-                            Logger.Log($"New version download link: {setupFileURL}{currentVersionInfo.SetupFileName} \\nDescription: {currentVersionInfo.Description}");
+                            StatusTextBlock.Text = $"New version available {newestVersionInfo.VersionNumber} at {setupFileURL}{newestVersionInfo.SetupFileName}"+ "\n\r" + StatusTextBlock.Text;
+                            MessageBox.Show(setupFileURL + newestVersionInfo.SetupFileName, "A new version is available!!");
+                            Logger.Log($"New version download link: {setupFileURL}{newestVersionInfo.SetupFileName} \\nDescription: {newestVersionInfo.Description}");
 
 
                         }
@@ -686,10 +686,10 @@ namespace ChocalateTruffle
         private void GetCurrentVersion()
         {
             string mainAssemblyWithVersion = System.IO.Path.Combine(currentApplicationLocation, applicationToUpdateAssemblyName);
-            Assembly assem = Assembly.LoadFrom(mainAssemblyWithVersion);
-            if (assem != null)
+            Assembly assembly = Assembly.LoadFrom(mainAssemblyWithVersion);
+            if (assembly != null)
             {
-                var currentVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(assem.Location);
+                var currentVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(assembly.Location);
                 if (currentVersionInfo.FileVersion != null)
                 {
                     CurrentTargetVersion = currentVersionInfo.FileVersion;
@@ -975,9 +975,9 @@ namespace ChocalateTruffle
         {
             if(CurrentCampaign != null)
             {
-                int wordCount = 10;
+                int postCount = 10;
 
-                if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out wordCount)) wordCount = 10;
+                if (!Int32.TryParse(AutoGeneratePostCountTextBox.Text, out postCount)) postCount = 10;
 
                 bool generatePostsForArticle =  false;
                 if (CampaignTypeCombobox.SelectedItem != null)
@@ -1002,12 +1002,12 @@ namespace ChocalateTruffle
                 if (!Int32.TryParse(RewriteWordCountTextBox.Text, out rewriteWordCount)) rewriteWordCount = 500;
 
 
-                var generators = new Generation();
+                var generator = new Generation();
                 
                 var isNotTwitter = CurrentCampaign.SocialMediaTargetChannel.Platform.ToLower().Trim() != "twitter";
 
-                await generators.GeneratePosts(CurrentCampaign.Title, CurrentCampaign.Description, CurrentCampaign.PromotionalLinks,
-                    CurrentCampaign.ID, CurrentCampaign.StaleDays, wordCount, rewrite, humanize, rewriteWordCount,
+                await generator.GeneratePosts(CurrentCampaign.Title, CurrentCampaign.Description, CurrentCampaign.PromotionalLinks,
+                    CurrentCampaign.ID, CurrentCampaign.StaleDays, postCount, rewrite, humanize, rewriteWordCount,
                     !generatePostsForArticle, !isNotTwitter, forcePostCreation: true);
 
                 RefreshPosts();
@@ -1041,21 +1041,20 @@ namespace ChocalateTruffle
             {
                 if (CurrentPost != null)
                 {
-                    var data = CurrentPost;
-                    string postContent = data.SocialPostContent;
+                    string postContent = CurrentPost.SocialPostContent;
                     ArticleType articleType = ArticleType.Text;
                     // A post with no text is sent to Facebook as a link to its PostURL instead.
                     if (string.IsNullOrEmpty(postContent))
                     {
                         articleType = ArticleType.HeadlineWithLink;
-                        postContent = data.PostURL;
+                        postContent = CurrentPost.PostURL;
                     }
 
-                    await FacebookPost.PostArticleOnFacebook(data.Campaign.SocialMediaTargetChannel,
-                     data.Title,
+                    await FacebookPost.PostArticleOnFacebook(CurrentPost.Campaign.SocialMediaTargetChannel,
+                     CurrentPost.Title,
                     postContent,
-                     data.SocialPostImageLink.Split(","),
-                     data.Keywords.Split(","),
+                     CurrentPost.SocialPostImageLink.Split(","),
+                     CurrentPost.Keywords.Split(","),
                      articleType);
 
                 }
@@ -1218,7 +1217,7 @@ namespace ChocalateTruffle
         {
             if(!string.IsNullOrEmpty(PostURLTextBox.Text))
             {
-                PostURLTextBox.Text = ArticleURLRetriever.GrtUrl(PostURLTextBox.Text);
+                PostURLTextBox.Text = ArticleURLRetriever.GetUrl(PostURLTextBox.Text);
             }
         }
 
